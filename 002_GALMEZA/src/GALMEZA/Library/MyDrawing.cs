@@ -1,0 +1,110 @@
+using System;
+
+using System.Drawing.Drawing2D;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace GALMEZA.Library
+{
+	/// <summary>
+	/// MyDrawing support.
+	/// </summary>
+	public class MyDrawing
+	{
+		private MyDrawing() { }
+
+		/// <summary>
+		/// Vrací paletu barev.
+		/// </summary>
+		public static Color[] GetColorPalete(Color startColor, Color endColor, int count)
+		{
+			Color[] colors = new Color[count];
+			for (int i = 0; i < count; i++)
+			{
+				colors[i] = GetColor(startColor, endColor, count, i);
+			}
+
+			return colors;
+		}
+
+		/// <summary>
+		/// Vrací barvu z přechodu mezi počáteční a koncovou barvou.
+		/// </summary>
+		public static Color GetColor(Color startColor, Color endColor, int count, int index)
+		{
+			byte r = GetColorComponent(startColor.R, endColor.R, count, index);
+			byte g = GetColorComponent(startColor.G, endColor.G, count, index);
+			byte b = GetColorComponent(startColor.B, endColor.B, count, index);
+
+			return Color.FromArgb(r, g, b);
+		}
+
+		private static byte GetColorComponent(byte startPart, byte endPart, int count, int index)
+		{
+			if (count > 1)
+				return Convert.ToByte(startPart + (endPart - startPart) / (count - 1f) * index);
+
+			return startPart;
+		}
+
+		/// <summary>
+		/// Return a icon from an image.
+		/// </summary>
+		public static Icon MakeIcon(Image image, int size, bool keepAspectRatio)
+		{
+			Bitmap canvas = new Bitmap(size, size);
+			Graphics IC = Graphics.FromImage(canvas);
+			int x, y, z, w;
+
+			if (!keepAspectRatio || image.Height == image.Width)
+			{
+				// obrazek bude roztahován na celý prostor ikony
+				y = x = 0;
+				z = w = size;
+			}
+			else
+			{
+				// obrazek bude udržován v originálním poměru stran
+				float aspect = (float)image.Width / (float)image.Height;
+				if (aspect > 1.0f)
+				{
+					z = size;
+					w = (int)(size / aspect);
+					x = 0;
+					y = (size - w) / 2;
+				}
+				else
+				{
+					z = (int)(size * aspect);
+					w = size;
+					y = 0;
+					x = (size - z) / 2;
+				}
+			}
+
+			IC.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+			IC.DrawImage(image, x, y, z, w);
+			IC.Flush();
+
+			return Icon.FromHandle(canvas.GetHicon());
+		}
+
+		#region Vrací image jako thumbnail o zadaňé šířku
+		/// <summary>
+		/// Vrací image jako thumbnail o zadaňé šířku
+		/// </summary>
+		public static Image GetThumbnail(Image image, int width)
+		{
+			int height = Convert.ToInt32(image.Height * ((float)width / image.Width));
+
+			Bitmap bitMap = new Bitmap(width, height);
+			Graphics graphic = Graphics.FromImage(bitMap);
+			graphic.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+			graphic.DrawImage(image, 0, 0, width, height);
+			graphic.Dispose();
+
+			return bitMap;
+		}
+		#endregion Vrací image jako thumbnail o zadaňé šířku
+	}
+}
