@@ -86,7 +86,7 @@ namespace GALMEZA.Library
             byte[] encodedString = sha1Hash.ComputeHash(stringBytes);
             string s = string.Empty;
             for (int i = 0; i < encodedString.Length; i++)
-                s += string.Format("{0:X}", encodedString[i]);
+                s += string.Format("{0:X2}", encodedString[i]);
             return s;
         }
 
