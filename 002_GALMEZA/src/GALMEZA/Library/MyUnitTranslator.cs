@@ -31,12 +31,12 @@ namespace GALMEZA.Library
       // directions.
       MyUnitTranslator myUnitTranslator = new MyUnitTranslator();
 
-      myUnitTranslator.AddMirror("tis.ks", "tis.ks", 1000, 0);
+      myUnitTranslator.AddMirror("tis.ks", "ks", 1000, 0);
       myUnitTranslator.AddMirror("t", "kg", 1000, 0);
       myUnitTranslator.AddMirror("kg", "g", 1000, 0);
 
       //stupně
-      myUnitTranslator.AddMirror("K", "C", 1, -273.16);
+      myUnitTranslator.AddMirror("K", "C", 1, -273.15);
 
       //délky
       myUnitTranslator.AddMirror("km", "m", 1000, 0);
@@ -115,8 +115,8 @@ namespace GALMEZA.Library
     public void AddMirror(string unitIn, string unitOut, double coefficient, double constant)
     {
       // The reverse entry divides by the coefficient and negates the constant. For K to C
-      // (coefficient 1, constant -273.16), 300 K becomes 26.84 C, and the reverse entry adds
-      // 273.16 to give 300 again.
+      // (coefficient 1, constant -273.15), 300 K becomes 26.85 C, and the reverse entry adds
+      // 273.15 to give 300 again.
       this.Add(new UnitTranslatorItem(unitIn, unitOut, coefficient, constant));
       this.Add(new UnitTranslatorItem(unitOut, unitIn, 1.0 / coefficient, -constant));
     }
