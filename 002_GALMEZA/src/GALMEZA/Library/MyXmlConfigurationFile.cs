@@ -179,6 +179,10 @@ namespace GALMEZA.Library
             {
                 MyXml.SetAttribute(valueNode, NullFlagAttributeName, true);
             }
+            else
+            {
+                valueNode.Attributes.RemoveNamedItem(NullFlagAttributeName);
+            }
             this.Document.DocumentElement.AppendChild(valueNode);
         }
 
