@@ -454,8 +454,6 @@ namespace GALMEZA.GAG.GAGLibrary
                 {
                 }
             }
-
-            AGAGApplication.GetMyOSName();
         }
 
         public void SaveActivityInfo(string assemblyName, string dbContextName)

@@ -1,6 +1,5 @@
 using System;
 using Devart.Data.Oracle;
-using Devart.Common;
 using System.Data;
 
 namespace GALMEZA.GAG.GAGLibrary
@@ -158,6 +157,31 @@ namespace GALMEZA.GAG.GAGLibrary
 			cmd.CommandText = query;
 			OracleDataReader reader = cmd.ExecuteReader(System.Data.CommandBehavior.SingleResult);
 			return reader.Read() ? reader.GetValue(0) : null;
+		}
+
+		/// <summary>
+		/// Load all rows from table as DataTable.
+		/// </summary>
+		/// <param name="tableName"></param>
+		/// <param name="fields"></param>
+		/// <returns></returns>
+		public System.Data.DataTable SimpleLoadTable(string tableName, string fields)
+		{
+			return SimpleLoadTable(tableName, fields, null, null, null);
+		}
+
+		/// <summary>
+		/// Load all rows from table as DataTable.
+		/// </summary>
+		/// <param name="tableName"></param>
+		/// <param name="fields"></param>
+		/// <param name="where"></param>
+		/// <param name="group"></param>
+		/// <param name="order"></param>
+		/// <returns></returns>
+		public System.Data.DataTable SimpleLoadTable(string tableName, string fields, string where, string group, string order)
+		{
+			return SimpleLoadTable(tableName, fields, where, group, order, false, null);
 		}
 
 		/// <summary>

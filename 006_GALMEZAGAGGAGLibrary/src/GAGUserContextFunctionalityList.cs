@@ -3,14 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using Devart.Data.Oracle;
-using Devart.Data;
-
-using GALMEZA.GAG.GAGBase.Common;
-using GALMEZA.GAG.GAGBase.Event;
-using GALMEZA.GAG.GAGBase.Exceptions;
-using GALMEZA.GAG.GAGBase.Enums;
-using GALMEZA.GAG.GAGBase.Utils;
-using GALMEZA.GAG.GAGBase.FunctionalNumber;
 
 namespace GALMEZA.GAG.GAGLibrary
 {
