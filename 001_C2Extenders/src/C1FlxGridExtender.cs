@@ -445,7 +445,7 @@ namespace C2Extenders
         /// </summary>
         public static DataTable CopyDataDisplayToDataTable(this C1FlexGrid flexGrid, int startCol, int endCol)
         {
-            DataTable dt = flexGrid.CopyDataDisplayToDataTable(0, 0, startCol, endCol);
+            DataTable dt = flexGrid.CopyDataDisplayToDataTable(0, -1, startCol, endCol);
 
             foreach (Row selectedRow in flexGrid.Rows.Selected)
             {
@@ -1093,7 +1093,7 @@ namespace C2Extenders
             from = flexGrid.Selection.r1 - flexGrid.Rows.Fixed + 1;
             to = flexGrid.Selection.r2 - flexGrid.Rows.Fixed + 1;
             int row = flexGrid.Row - flexGrid.Rows.Fixed + 1;
-            int countSelected = to - from;
+            int countSelected = to - from + 1;
             int count = flexGrid.Rows.Count - flexGrid.Rows.Fixed;
 
             if (row <= 0)
