@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
-using GALMEZA.GAG.GAGBase;
 using Microsoft.Win32;
 using GAGLibrary = GALMEZA.GAG.GAGLibrary;
 
@@ -328,6 +327,13 @@ namespace GAG
 		}
 
 		internal Boolean IsNewsApprove => GetNewsRunUcf() != null; // UCF del-flag a run-ucf zmizi z uzivatelova kontextu
+
+		internal Boolean WasSubscribeSet => GAGLibrary.GAGNewsGroupList.WasSubscribedIdsSaved();
+
+		internal GAGLibrary.GAGNews GetNewNews()
+		{
+			return new GAGLibrary.GAGNews(CurrentUser, null);
+		}
 
 		private GAGLibrary.GAGErrorsGroupList _ErrorsGroupList;
 		public Boolean HaveIAErrors

@@ -81,7 +81,7 @@ namespace GAG
 			if (s.Length == 1)
 				key = s[0];
 
-			else if (s.StartsWith("NumPad")) // "NumPad1", "NumPad1"
+			else if (s.StartsWith("NumPad") || (s.Length == 2 && s[0] == 'D')) // "D1", "NumPad1"
 				key = s[s.Length - 1];
 
 			if (key == null)

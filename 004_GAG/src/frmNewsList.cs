@@ -2,7 +2,7 @@
  * Lists the news items of the user's subscribed groups in a grid, one row per item, and opens the
  * chosen item in an editor or viewer. Each row keeps the item's id in UserData, and every open
  * reloads the item by that id. RefreshData rebuilds all rows when the form is shown and after
- * settings are saved, then stamps LastViewedNews, so the next visit highlights only items stamped
+ * settings are saved, then stamps GAGNews.LastViewed, so the next visit highlights only items stamped
  * since. Button visibility depends on whether the user is a writer and on who wrote the current
  * row, and it is recomputed after each row change.
  */
@@ -61,7 +61,7 @@ namespace GAG
 			: this()
 		{
 			_Application = application;
-			_IsNewsWriter = _Application.IsNewsWriter;
+			_IsNewsWriter = _Application.IsNewsApprove;
 
 			butAddNews.Enabled = _IsNewsWriter;
 			butAddNews.Visible = _IsNewsWriter;
@@ -200,9 +200,9 @@ namespace GAG
 				Convert.ToString(item["group_name"]),
 				Convert.ToDateTime(item["time_stamp"]),
 				Convert.ToString(item["subject"]));
-			// The comparison is inclusive: with LastViewedNews at 10:00, an item stamped 10:00 is
+			// The comparison is inclusive: with LastViewed at 10:00, an item stamped 10:00 is
 			// highlighted and one stamped 9:59 is not.
-			if (Convert.ToDateTime(item["time_stamp"]) >= _Application.LastViewedNews)
+			if (Convert.ToDateTime(item["time_stamp"]) >= GAGNews.LastViewed)
 			{
 				row.Style = _NewNewsStyle;
 			}
@@ -309,7 +309,7 @@ namespace GAG
 				lisItems.Focus();
 				// Stamped only after every row was compared with the old value; if loading throws,
 				// the old stamp stays and the same items stay highlighted next time.
-				_Application.LastViewedNews = DateTime.Now;
+				GAGNews.LastViewed = DateTime.Now;
 			}
 			catch (Exception e)
 			{

@@ -80,7 +80,7 @@ namespace GAG
 			{
 				group.Subscribe = true;
 			}
-			_Application.SaveSubscribedNewsGroup();
+			GAGNewsGroupList.SaveSubscribedIds(_Application.NewsGroupList);
 			this.DialogResult = DialogResult.OK;
 			this.Close();
 		}

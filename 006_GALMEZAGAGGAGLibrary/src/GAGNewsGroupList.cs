@@ -32,6 +32,14 @@ namespace GALMEZA.GAG.GAGLibrary {
 
         // --------------------------------------------------------------------------------
         /// <summary>
+        ///  Zda už byly stavy odběru někdy uloženy.
+        /// </summary>
+        public static bool WasSubscribedIdsSaved() {
+            return GAGNews.DataRegistryKey.GetValue(GAGNewsGroupList.ATTR_SUBSCRIBED_GROUP_IDS) != null;
+        }
+
+        // --------------------------------------------------------------------------------
+        /// <summary>
         ///  Nastaví hodnoty atributů podle dat.
         /// </summary>
         /// <param name="dataTable">Tabulka dat.</param>
