@@ -24,12 +24,12 @@ namespace GALMEZA.GAG.GAGLibrary
 
         public static List<GAGReleaseInfo> LoadFromZIPFile(String fileName)
         {
-            return null;
+            return LoadFromPath(GAGRelease.UnZIPSpec(fileName));
         }
 
         public static List<GAGReleaseInfo> LoadFromPath(String path)
         {
-        	return null;
+        	return new GAGReleaseInfoList(path);
         }
 
         public Guid Guid { get; set; }
@@ -56,7 +56,7 @@ namespace GALMEZA.GAG.GAGLibrary
 
         private GAGReleaseInfo(String assemblyFile)
         {
-			AppDomain appDomain = AppDomain.CreateDomain("Explorer");
+			AppDomain appDomain = AppDomain.CreateDomain("Explorer", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
 			try {				
 				GAGAssemblyInfo assemblyInfo = ((GAGAssemblyExplorer) appDomain.CreateInstanceAndUnwrap("GAGLibrary",
 				                                                                    "GALMEZA.GAG.GAGLibrary.GAGAssemblyExplorer")).GetAssemblyInfo(assemblyFile);

@@ -13,6 +13,9 @@ namespace GALMEZA.GAG.GAGLibrary
 	{
 		public GAGRelease AnalyseZIP(String fileName)
 		{
+			foreach (GAGRelease release in AnalyseDirectory(GAGRelease.UnZIPSpec(fileName))) {
+				return release;
+			}
 			return null;
 		}
 
