@@ -46,6 +46,7 @@ namespace GALMEZA.GAG.GAGLibrary
 
         private bool _IsNew = true;
 
+        [NonSerialized]
         protected GAGApplication _GAGApplication;
 
         public GAGExtendedFunctionality()
