@@ -110,7 +110,7 @@ namespace GALMEZA.GAG.GAGLibrary
 
 			for (int i = 0; i < hashvalu.Length; i++)
 			{
-				hexResult += string.Format("{0:X}", hashvalu[i]);
+				hexResult += string.Format("{0:X2}", hashvalu[i]);
 			}
 
 			return hexResult;
