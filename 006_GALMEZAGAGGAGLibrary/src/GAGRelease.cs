@@ -347,7 +347,7 @@ namespace GALMEZA.GAG.GAGLibrary
 			}
             var startInfo = new ProcessStartInfo();
 			startInfo.WorkingDirectory = workingDirectory;
-			startInfo.FileName = Application.EnterPoint;			
+			startInfo.FileName = workingDirectory + Application.EnterPoint;			
             startInfo.Arguments = arguments;
             if (asAdmin && !IsAdmin())
             {
