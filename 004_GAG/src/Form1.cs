@@ -591,6 +591,7 @@ namespace GAG
 				this.butChangePassword,
 				this.butRefresh,
 				this.butViewMode});
+			this.toolStrip1.LayoutStyle = System.Windows.Forms.ToolStripLayoutStyle.Flow;
 			this.toolStrip1.Name = "toolStrip1";
 
 			this.butRun.Name = "butRun";
@@ -647,7 +648,7 @@ namespace GAG
 			this.splitContainer1.Panel1.Controls.Add(this.trvFolders);
 			this.splitContainer1.Panel2.Controls.Add(this.lisApps);
 			this.splitContainer1.Panel2.Controls.Add(this.panSearch);
-			this.splitContainer1.Size = new System.Drawing.Size(784, 490);
+			this.splitContainer1.Size = new System.Drawing.Size(1040, 528);
 			this.splitContainer1.SplitterDistance = 200;
 			this.splitContainer1.TabIndex = 1;
 
@@ -712,7 +713,7 @@ namespace GAG
 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.ClientSize = new System.Drawing.Size(784, 562);
+			this.ClientSize = new System.Drawing.Size(1040, 600);
 			this.Controls.Add(this.splitContainer1);
 			this.Controls.Add(this.statusStrip1);
 			this.Controls.Add(this.toolStrip1);
