@@ -83,7 +83,7 @@ namespace GALMEZA.GAG.GAGLibrary
 			if (item != null)
 			{
 				if (item.IsNew)
-					Remove(item);
+					RemoveAll(it => object.ReferenceEquals(it, item));
 				else
 					item.ToDelete = true;
 			}
