@@ -1,7 +1,6 @@
 #!/usr/bin/env bash
 # Starts GAG.exe under Mono with what it needs here:
-#   - the private PostgreSQL (scripts/db.sh) with 004_GAG/sql/seed.sql, and the GAGLibrary example
-#     registered in it as an application with a release (it runs here);
+#   - the private PostgreSQL (scripts/db.sh) with the seed of scripts/seed.sh;
 #   - the registry value GagTempPath (GAG's download folder) set to $GAG_TEMP_PATH (default ~/.cache/gag-temp);
 #   - an X display: Xvfb :99 when DISPLAY is not set.
 # Usage: scripts/start.sh [gag_admin|gag_other] [more GAG arguments]   (gag_admin writes news, gag_other reads)
@@ -13,9 +12,7 @@ con="Data Source=127.0.0.1;Port=${GAG_DB_PORT:-55432};Service Name=gag"
 temp="${GAG_TEMP_PATH:-$HOME/.cache/gag-temp}"
 dotnet build GAG.sln -v q -nologo >/dev/null
 scripts/db.sh start
-example=examples/GAGLibrary.Example/bin/Debug
-mono "$example/GAGLibrary.Example.exe" /uid:gag_admin /pwd:gag_admin "/con:$con" "/path:$example" || true
-PGPASSWORD=gag_admin psql -X -q -v ON_ERROR_STOP=1 -h 127.0.0.1 -p "${GAG_DB_PORT:-55432}" -U gag_admin -d gag -f 004_GAG/sql/seed.sql
+scripts/seed.sh
 mkdir -p "$temp"
 # GAG keeps its settings under HKCU\Software\<company>\<configuration>\<major.minor>.x.x of GAG.exe (none, none, 1.0).
 csharp -e "Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@\"Software\\1.0.x.x\").SetValue(\"GagTempPath\", @\"$temp\");"

@@ -462,6 +462,31 @@ namespace GAG
 			ConnectAndShow();
 		}
 
+		private void Form1_Shown(object sender, EventArgs e)
+		{
+			CheckNewRelease();
+		}
+
+		/// <summary>
+		/// Nabídne instalaci novější verze GAG, je-li v databázi.
+		/// </summary>
+		private void CheckNewRelease()
+		{
+			try
+			{
+				var release = _Application.GetNewRelease();
+				if (release != null && MessageBox.Show("Je k dispozici nová verze " + release.Version + ".\r\nNainstalovat ji?",
+					_Application.Title, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+				{
+					_Application.Actualize(release);
+				}
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message, "Aktualizace", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+		}
+
 		private void Form1_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			_Application.FormStatus.Store(this);
@@ -722,6 +747,7 @@ namespace GAG
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "GAG";
 			this.Load += new System.EventHandler(this.Form1_Load);
+			this.Shown += new System.EventHandler(this.Form1_Shown);
 			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
 			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Form1_KeyDown);
 			this.toolStrip1.ResumeLayout(false);
