@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Builds everything and runs all tests: an X display (Xvfb) for the WinForms tests, the private PostgreSQL
-# (scripts/db.sh; stopped after unless it was running before) for the database tests, then dotnet test under Mono.
+# (scripts/db.sh; stopped after unless it was running before) with the program's seed (scripts/seed.sh) for the
+# database tests, then dotnet test under Mono.
 set -eu
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
@@ -18,4 +19,6 @@ if ! /usr/lib/postgresql/15/bin/pg_isready -q -h 127.0.0.1 -p "${GAG_DB_PORT:-55
   db=1
   scripts/db.sh start
 fi
-dotnet test GAG.sln -m:1 "$@"
+dotnet build GAG.sln -m:1 -nologo -v q
+scripts/seed.sh
+dotnet test GAG.sln -m:1 --no-build "$@"
