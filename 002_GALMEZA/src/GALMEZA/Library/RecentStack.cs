@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using GALMEZA.Library;
+using GALMEZA.GAG.GAGLibrary;
 
 namespace GALMEZA.Library
 {
