@@ -19,7 +19,7 @@ namespace GAG.Tests
 				var list = App.Get<ListView>(form, "lisApps");
 				var item = list.Items.Cast<ListViewItem>().Single(it => it.Text == "Ukázka GAGLibrary");
 				Assert.Equal("GAG", item.Group.Header);
-				Assert.False(string.IsNullOrEmpty(item.ImageKey));
+				Assert.True(App.Get<ImageList>(form, "imlSmall").Images.ContainsKey(item.ImageKey));
 				App.Call(form, "ViewMode_Click", new ToolStripMenuItem { Tag = View.Details }, EventArgs.Empty);
 				var application = App.Application(form);
 				form.Close();
