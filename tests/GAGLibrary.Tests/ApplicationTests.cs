@@ -113,6 +113,10 @@ namespace GALMEZA.GAG.GAGLibrary.Tests
 					Assert.False(release.IsExistsVersionPath);
 					Assert.Equal(version, release.Run());
 					Assert.True(File.Exists(version + "app.exe"));
+					// a direct copy fetches the version folder anew
+					File.Delete(version + Path.Combine("data", "info.txt"));
+					application.Run("jan", "tajne", "Data Source=db", 7, "", true);
+					Assert.True(File.Exists(version + Path.Combine("data", "info.txt")));
 				} finally {
 					application.Delete();
 				}

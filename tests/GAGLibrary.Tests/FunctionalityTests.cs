@@ -105,6 +105,9 @@ namespace GALMEZA.GAG.GAGLibrary.Tests
 					Assert.Equal("Kontexty", loaded.Single(u => u.GAGFunctionality.Id == id).GAGRunFunctionality.GAGApplication.Name);
 					Assert.Equal(new[] { id, id + 1 }, loaded.GetFor(a).Select(u => u.GAGFunctionality.Id.Value).OrderBy(i => i));
 					Assert.Empty(loaded.GetFor(b));
+					GAGApplicationList applications = new GAGApplicationList();
+					applications.LoadFor(user);
+					Assert.Contains(application, applications);
 
 					GAGUserContextFunctionality single = new GAGUserContextFunctionality();
 					single.Load(first.Id.Value);
