@@ -21,4 +21,11 @@ if ! /usr/lib/postgresql/15/bin/pg_isready -q -h 127.0.0.1 -p "${GAG_DB_PORT:-55
 fi
 dotnet build GAG.sln -m:1 -nologo -v q
 scripts/seed.sh
-dotnet test GAG.sln -m:1 --no-build "$@"
+log=$(mktemp)
+dotnet test GAG.sln -m:1 --no-build "$@" | tee "$log"
+status=${PIPESTATUS[0]}
+# one closing line for all test projects
+awk '/^(Passed|Failed)!/ { gsub(",", ""); for (i = 1; i <= NF; i++) { if ($i == "Passed:") p += $(i+1); if ($i == "Failed:") f += $(i+1) } }
+	END { printf "%d passed, %d failed\n", p, f }' "$log"
+rm -f "$log"
+exit $status
