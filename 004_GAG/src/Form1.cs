@@ -176,7 +176,7 @@ namespace GAG
 
 		private void ShowSignals()
 		{
-			labNews.Visible = _Application.HaveIANews;
+			labNews.Visible = butNews.Checked = _Application.HaveIANews;
 			labErrors.Visible = _Application.HaveIAErrors;
 		}
 
@@ -425,6 +425,12 @@ namespace GAG
 			}
 		}
 
+		private void butNews_Click(object sender, EventArgs e)
+		{
+			new frmNewsList(_Application).ShowDialog(this);
+			ShowSignals();
+		}
+
 		private void butRefresh_Click(object sender, EventArgs e)
 		{
 			_Application.CacheClear();
@@ -542,6 +548,7 @@ namespace GAG
 		private ToolStripButton butDeleteFolder;
 		private ToolStripButton butChangePassword;
 		private ToolStripButton butRefresh;
+		private ToolStripButton butNews;
 		private ToolStripDropDownButton butViewMode;
 		private SplitContainer splitContainer1;
 		private TreeView trvFolders;
@@ -581,6 +588,7 @@ namespace GAG
 			this.butDeleteFolder = new System.Windows.Forms.ToolStripButton();
 			this.butChangePassword = new System.Windows.Forms.ToolStripButton();
 			this.butRefresh = new System.Windows.Forms.ToolStripButton();
+			this.butNews = new System.Windows.Forms.ToolStripButton();
 			this.butViewMode = new System.Windows.Forms.ToolStripDropDownButton();
 			this.splitContainer1 = new System.Windows.Forms.SplitContainer();
 			this.trvFolders = new System.Windows.Forms.TreeView();
@@ -615,6 +623,7 @@ namespace GAG
 				this.butDeleteFolder,
 				this.butChangePassword,
 				this.butRefresh,
+				this.butNews,
 				this.butViewMode});
 			this.toolStrip1.LayoutStyle = System.Windows.Forms.ToolStripLayoutStyle.Flow;
 			this.toolStrip1.Name = "toolStrip1";
@@ -660,6 +669,10 @@ namespace GAG
 			this.butRefresh.Name = "butRefresh";
 			this.butRefresh.Text = "&Obnovit";
 			this.butRefresh.Click += new System.EventHandler(this.butRefresh_Click);
+
+			this.butNews.Name = "butNews";
+			this.butNews.Text = "&Novinky";
+			this.butNews.Click += new System.EventHandler(this.butNews_Click);
 
 			this.butViewMode.DropDownItems.Add(new System.Windows.Forms.ToolStripMenuItem("Velké ikony", null, this.ViewMode_Click) { Tag = System.Windows.Forms.View.LargeIcon });
 			this.butViewMode.DropDownItems.Add(new System.Windows.Forms.ToolStripMenuItem("Malé ikony", null, this.ViewMode_Click) { Tag = System.Windows.Forms.View.SmallIcon });
