@@ -219,8 +219,8 @@ namespace GAG
 			// Spusteni noveho release
 			release.Run(args, true);
 
-			// Zkusime na aktualni instanci zavolat proceduru pro jeji zavreni
-			process.CloseMainWindow();
+			// Zkusime na aktualni instanci zavolat proceduru pro jeji zavreni (zavreni hlavniho okna; CloseMainWindow proces pod Mono jen ukonci)
+			Application.OpenForms[0].Close();
 			process.Close();
 
 			process.Dispose();
