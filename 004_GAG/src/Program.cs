@@ -81,7 +81,10 @@ namespace GAG
 
             try
             {
-                Process.GetProcessById(processId).WaitForExit();
+                Process process = Process.GetProcessById(processId);
+                // pod Mono WaitForExit() bez limitu na proces, ktery tento proces nespustil, neceka
+                while (!process.WaitForExit(1000))
+                { }
             }
             catch (ArgumentException)
             { }
