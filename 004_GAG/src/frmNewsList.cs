@@ -187,6 +187,8 @@ namespace GAG
 				item.LastEdited,
 				item.Subject);
 			lisItems.Row = row.Index;
+			// In an empty list the grid made the row current while it was still blank.
+			lisItems_AfterRowColChange(null, null);
 			lisItems.Focus();
 		}
 

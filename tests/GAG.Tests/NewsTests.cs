@@ -135,15 +135,18 @@ namespace GAG.Tests
 		}
 
 		[Fact]
-		public void AWriterAddsNews()
+		public void AWriterAddsNewsIntoAnEmptyList()
 		{
 			App.Run(() => {
 				var subject = "Nová" + Tag();
-				var form = Open("gag_admin", "Provoz", "Aplikace");
+				var form = Open("gag_admin", "Aplikace");
+				foreach (DataRow row in App.Application(form).NewsGroupList.SubscribeList.LoadNewsListForListing().Rows)
+					new GAGNews { Id = Convert.ToInt32(row["id"]) }.Delete();
 				var added = new GAGNews();
 				List(form, (list, grid) => {
 					App.Click(list, "butAddNews");
 					Assert.Equal(subject, grid.Rows[grid.Row]["subject"]);
+					Assert.Equal("butAddNews butEditNews butRemoveNews", Buttons(list));
 					added.Load((int)grid.Rows[grid.Row].UserData);
 				}, Edit(subject, "Text novinky", "Aplikace"));
 				Assert.Equal(new object[] { subject, "Text novinky", "Aplikace", "gag_admin" },
