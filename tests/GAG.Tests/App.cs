@@ -7,6 +7,9 @@ using System.Windows.Forms;
 using GALMEZA.GAG.GAGLibrary;
 using Xunit;
 
+// The tests keep their registry values (GagTempPath, the news' LastViewed and subscriptions) apart from GAG's.
+[assembly: System.Reflection.AssemblyCompany("GAG.Tests")]
+
 namespace GAG.Tests
 {
 	// The program's tests share GAGPersistor's one persistor and the user's settings, so they run one at a time.
