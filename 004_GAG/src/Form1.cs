@@ -629,11 +629,11 @@ namespace GAG
 			this.toolStrip1.Name = "toolStrip1";
 
 			this.butRun.Name = "butRun";
-			this.butRun.Text = "&Spustit";
+			this.butRun.Text = "Spustit";
 			this.butRun.Click += new System.EventHandler(this.butRun_Click);
 
 			this.butCopyCommandLine.Name = "butCopyCommandLine";
-			this.butCopyCommandLine.Text = "&Kopírovat příkaz";
+			this.butCopyCommandLine.Text = "Kopírovat příkaz";
 			this.butCopyCommandLine.Click += new System.EventHandler(this.butCopyCommandLine_Click);
 
 			this.butExportDirectory.Name = "butExportDirectory";
@@ -641,7 +641,7 @@ namespace GAG
 			this.butExportDirectory.Click += new System.EventHandler(this.butExportDirectory_Click);
 
 			this.butExportFile.Name = "butExportFile";
-			this.butExportFile.Text = "Export do &souboru…";
+			this.butExportFile.Text = "Export do souboru…";
 			this.butExportFile.Click += new System.EventHandler(this.butExportFile_Click);
 
 			this.butAddToFolder.Name = "butAddToFolder";
@@ -667,11 +667,11 @@ namespace GAG
 			this.butChangePassword.Click += new System.EventHandler(this.butChangePassword_Click);
 
 			this.butRefresh.Name = "butRefresh";
-			this.butRefresh.Text = "&Obnovit";
+			this.butRefresh.Text = "Obnovit";
 			this.butRefresh.Click += new System.EventHandler(this.butRefresh_Click);
 
 			this.butNews.Name = "butNews";
-			this.butNews.Text = "&Novinky";
+			this.butNews.Text = "Novinky";
 			this.butNews.Click += new System.EventHandler(this.butNews_Click);
 
 			this.butViewMode.DropDownItems.Add(new System.Windows.Forms.ToolStripMenuItem("Velké ikony", null, this.ViewMode_Click) { Tag = System.Windows.Forms.View.LargeIcon });
@@ -679,7 +679,7 @@ namespace GAG
 			this.butViewMode.DropDownItems.Add(new System.Windows.Forms.ToolStripMenuItem("Seznam", null, this.ViewMode_Click) { Tag = System.Windows.Forms.View.List });
 			this.butViewMode.DropDownItems.Add(new System.Windows.Forms.ToolStripMenuItem("Podrobnosti", null, this.ViewMode_Click) { Tag = System.Windows.Forms.View.Details });
 			this.butViewMode.Name = "butViewMode";
-			this.butViewMode.Text = "&Zobrazení";
+			this.butViewMode.Text = "Zobrazení";
 
 			this.splitContainer1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.splitContainer1.Name = "splitContainer1";

@@ -91,6 +91,24 @@ namespace GAG.Tests
 		public static object Call(object target, string method, params object[] args) =>
 			target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
 
+		/// <summary>
+		/// Presses keys (xdotool's names) on the form's window through the X server, as a person does, and lets a
+		/// message loop take them: Mono's DoEvents skips the key and mnemonic processing that Application.Run does.
+		/// </summary>
+		public static void Press(Form form, string keys)
+		{
+			form.Activate();
+			Pump();
+			using (var xdotool = System.Diagnostics.Process.Start("xdotool", "windowfocus --sync " + form.Handle + " key " + keys))
+				xdotool.WaitForExit();
+			var loop = new ApplicationContext();
+			using (var timer = new Timer { Interval = 500 }) {
+				timer.Tick += (s, e) => loop.ExitThread();
+				timer.Start();
+				System.Windows.Forms.Application.Run(loop);
+			}
+		}
+
 		public static void Click(Form form, string button)
 		{
 			foreach (var strip in form.Controls.OfType<ToolStrip>())

@@ -54,6 +54,13 @@ namespace GAG.Tests
 				Assert.Equal("", search.Text);
 				App.Call(form, "Form1_KeyDown", form, new KeyEventArgs(Keys.Alt | Keys.D7));
 				Assert.Equal("7", search.Text);
+
+				// Alt+S as a key press arrives, through the form's key and mnemonic processing: no toolbar button takes it.
+				App.Call(form, "Form1_KeyDown", form, new KeyEventArgs(Keys.Escape));
+				Select(form).ListView.Focus();
+				Assert.Empty(App.Answering(() => App.Press(form, "alt+s")));
+				Assert.Equal("S", search.Text);
+				Assert.Empty(App.Application(form).UcfHistoryLinkList);
 				form.Close();
 			});
 		}
