@@ -17,6 +17,12 @@ namespace GALMEZA.Tests
                 string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00} {1}", translator.Translate("K", "C", 300), PhysicalSymbols.CelsiusDegree));
             Assert.Equal(300, translator.Translate("C", "K", 26.85), 10);
             Assert.Same(translator, MyUnitTranslator.UnitTranslator);
+
+            MyUnitTranslator mirror = new MyUnitTranslator();
+            mirror.AddMirror("C", "F", 1.8, 32);
+            Assert.Equal(212, mirror.Translate("C", "F", 100), 10);
+            Assert.Equal(100, mirror.Translate("F", "C", 212), 10);
+            Assert.Equal(0, mirror.Translate("F", "C", 32), 10);
         }
 
         [Fact]

@@ -118,12 +118,12 @@ namespace GALMEZA.Library
 
         public static void WriteInfoAt(string text, object value, ConsolePosition position, int maxLength, TrimStringModeEnum trimStringMode, ConsoleColorSet colorSetText, ConsoleColorSet colorSetObject)
         {
-            WriteAt(text, position, InfoTextColor);
+            WriteAt(text, position, colorSetText);
             // The value starts right after the label and is fitted to maxLength minus the label
             // length, so both together take maxLength columns; e.g. a 6-character label with
             // maxLength 20 leaves 14 for the value.
             ConsolePosition valuePosition = new ConsolePosition(position.Left + text.Length, position.Top);
-            WriteAt(PadOrTrimString(value == null ? string.Empty : value.ToString(), maxLength - text.Length, trimStringMode, ' '), valuePosition, InfoValueColor);
+            WriteAt(PadOrTrimString(value == null ? string.Empty : value.ToString(), maxLength - text.Length, trimStringMode, ' '), valuePosition, colorSetObject);
         }
 
         public static void WriteInfoAt(string text, object value, ConsolePosition position, int maxLength, TrimStringModeEnum trimStringMode)
@@ -200,7 +200,7 @@ namespace GALMEZA.Library
 
         public static void ClearLine(int top)
         {
-            ClearLine(top, top);
+            ClearLine(top, top + 1);
         }
 
         /// <summary>

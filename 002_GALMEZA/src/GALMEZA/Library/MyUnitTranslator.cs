@@ -114,11 +114,11 @@ namespace GALMEZA.Library
     /// </summary>
     public void AddMirror(string unitIn, string unitOut, double coefficient, double constant)
     {
-      // The reverse entry divides by the coefficient and negates the constant. For K to C
-      // (coefficient 1, constant -273.15), 300 K becomes 26.85 C, and the reverse entry adds
-      // 273.15 to give 300 again.
+      // The reverse entry divides by the coefficient and takes the negated constant divided by the
+      // coefficient. For C to F (coefficient 1.8, constant 32), 100 C becomes 212 F, and the reverse
+      // entry gives 212 / 1.8 - 32 / 1.8 = 100 again.
       this.Add(new UnitTranslatorItem(unitIn, unitOut, coefficient, constant));
-      this.Add(new UnitTranslatorItem(unitOut, unitIn, 1.0 / coefficient, -constant));
+      this.Add(new UnitTranslatorItem(unitOut, unitIn, 1.0 / coefficient, -constant / coefficient));
     }
     #endregion
 
