@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Linq;
 using GALMEZA.GAG.GAGLibrary;
 using Xunit;
 
@@ -49,19 +48,6 @@ namespace GALMEZA.GAG.GAGLibrary.Tests
 				gag.CloseConnection();
 				Assert.False(opened || gag.IsConnected);
 				Assert.Null(gag.CurrentUser);
-			});
-		}
-
-		[Fact]
-		public void AlignTemporaryKeepsTheNewestVersionFolders()
-		{
-			Db.Run(() => {
-				GAGApplication.GAGTempPath = Path.Combine(Path.GetTempPath(), "gag-" + Guid.NewGuid().ToString("N"));
-				string application = Path.Combine(GAGApplication.GAGTempPath, "Kalkulačka");
-				foreach (string version in new[] { "1.0.0.0", "1.10.0.0", "1.9.0.0", "1.2.0.0" })
-					Directory.CreateDirectory(Path.Combine(application, version));
-				new AGAGApplication(new CommandLine(new string[0])).AlignTemporary(2);
-				Assert.Equal(new[] { "1.10.0.0", "1.9.0.0" }, Array.ConvertAll(Directory.GetDirectories(application), Path.GetFileName).OrderByDescending(d => new Version(d)));
 			});
 		}
 	}

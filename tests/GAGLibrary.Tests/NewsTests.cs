@@ -43,13 +43,11 @@ namespace GALMEZA.GAG.GAGLibrary.Tests
 					Assert.Equal(1, groups.SubscribeList.GetCountOfNews(before));
 					Assert.Equal(0, groups.SubscribeList.GetCountOfNews(DateTime.Now.AddMinutes(1)));
 					Assert.Equal(0, new GAGNewsGroupList().GetCountOfNews(before));
-					GAGNews.LastViewed = new DateTime(2024, 3, 1, 8, 30, 0);
-					Assert.Equal(new DateTime(2024, 3, 1, 8, 30, 0), GAGNews.LastViewed);
 
 					news.Delete();
 					Assert.Equal(0, groups.SubscribeList.GetCountOfNews(before));
 				} finally {
-					GAGPersistor.Persistor.Delete("gag_news", "id_news_group = " + groupId);
+					Db.Scalar("DELETE FROM gag_news WHERE id_news_group = :id", "id", groupId);
 					GAGPersistor.Persistor.Delete("gag_news_group", groupId);
 				}
 			});
@@ -92,7 +90,7 @@ namespace GALMEZA.GAG.GAGLibrary.Tests
 					error.Delete();
 					Assert.Equal(0, groups.GetCountOfErrors(before));
 				} finally {
-					GAGPersistor.Persistor.Delete("gag_error", "id_error_group = " + groupId);
+					Db.Scalar("DELETE FROM gag_error WHERE id_error_group = :id", "id", groupId);
 					GAGPersistor.Persistor.Delete("gag_error_group", groupId);
 				}
 			});

@@ -55,7 +55,6 @@ namespace GALMEZA.GAG.GAGLibrary.Tests
 					GAGPersistor.Persistor.Delete("gag_user_context_functionality", ucf);
 					GAGUserContextFunctionalityList.HarmonyRoles(other);
 					Assert.Equal(0, Db.Scalar(member, "r", "gag_context_role", "u", "gag_other"));
-					other.RevokeRole("gag_context_role");
 				} finally {
 					GAGPersistor.Persistor.Delete("gag_user_context_functionality", ucf);
 					GAGPersistor.Persistor.Delete("gag_db_context", context);

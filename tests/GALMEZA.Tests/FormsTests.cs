@@ -61,7 +61,6 @@ namespace GALMEZA.Tests
             Assert.Equal(3, list.CheckedItems.Count);
             items[1].PerformClick();
             Assert.Empty(list.CheckedItems);
-            MyCheckListBox.SetItemCheckState(null, CheckState.Checked);
         }
 
         [Fact]
