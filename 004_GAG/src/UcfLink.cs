@@ -86,8 +86,6 @@ namespace GAG
 				return;
 
 			base.Load(node);
-			if (Count > MaxCount)
-				RemoveRange(MaxCount, Count - MaxCount);
 		}
 	}
 }

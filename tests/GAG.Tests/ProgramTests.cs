@@ -193,9 +193,9 @@ namespace GAG.Tests
 			var document = new XmlDocument();
 			document.AppendChild(document.CreateElement("AGAG"));
 			history.Save(document.DocumentElement);
-			var loaded = new UcfHistoryLinkList(3);
+			var loaded = new UcfHistoryLinkList(10);
 			loaded.Load(document.DocumentElement);
-			Assert.Equal(new[] { 5, 12, 11 }, loaded.Select(it => it.UcfId));
+			Assert.Equal(history.Select(it => it.UcfId), loaded.Select(it => it.UcfId));
 		}
 
 		[Fact]
