@@ -16,14 +16,6 @@ namespace Devart.Data.Oracle
 		private readonly OracleParameterCollection _Parameters;
 		private OracleConnection _Connection;
 
-		public OracleCommand()
-			: this(string.Empty, null)
-		{ }
-
-		public OracleCommand(string commandText)
-			: this(commandText, null)
-		{ }
-
 		public OracleCommand(string commandText, OracleConnection connection)
 		{
 			CommandText = commandText;
@@ -87,11 +79,6 @@ namespace Devart.Data.Oracle
 			{
 				throw OracleException.From(e);
 			}
-		}
-
-		public new OracleDataReader ExecuteReader()
-		{
-			return ExecuteReader(CommandBehavior.Default);
 		}
 
 		public new OracleDataReader ExecuteReader(CommandBehavior behavior)

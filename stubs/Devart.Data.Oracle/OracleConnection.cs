@@ -36,14 +36,13 @@ namespace Devart.Data.Oracle
 
 		public string Server { get { return Get("Data Source"); } set { _Builder["Data Source"] = value; } }
 		public string Sid { get { return Get("SID"); } set { _Builder["SID"] = value; } }
-		public string ServiceName { get { return Get("Service Name"); } set { _Builder["Service Name"] = value; } }
 		public int Port { get { int port; return int.TryParse(Get("Port"), out port) ? port : 5432; } set { _Builder["Port"] = value; } }
-		public bool Direct { get { return string.Equals(Get("Direct"), "true", StringComparison.OrdinalIgnoreCase); } set { _Builder["Direct"] = value; } }
+		public bool Direct { set { _Builder["Direct"] = value; } }
 		public string UserId { get { return Get("User Id"); } set { _Builder["User Id"] = value; } }
 		public string Password { get { return Get("Password"); } set { _Builder["Password"] = value; } }
 		public string Name { get; set; }
 
-		public override string Database { get { return Sid.Length > 0 ? Sid : ServiceName; } }
+		public override string Database { get { return Sid.Length > 0 ? Sid : Get("Service Name"); } }
 		public override string DataSource { get { return Server; } }
 		public override string ServerVersion { get { return _Connection == null ? string.Empty : _Connection.ServerVersion; } }
 		public override ConnectionState State { get { return _Connection == null ? ConnectionState.Closed : _Connection.State; } }
