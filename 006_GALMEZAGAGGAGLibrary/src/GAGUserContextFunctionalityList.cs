@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using Devart.Data.Oracle;
+using Devart.Data;
 
 namespace GALMEZA.GAG.GAGLibrary
 {
