@@ -151,7 +151,7 @@ namespace GAG.Tests
 		}
 
 		[Fact]
-		public void SignalsNewsSinceTheLastViewAndAReconnectClearsTheCaches()
+		public void SignalsNewsAndErrorsSinceTheLastViewAndAReconnectClearsTheCaches()
 		{
 			App.Run(() => {
 				var form = App.Open();
@@ -159,6 +159,14 @@ namespace GAG.Tests
 				var group = application.NewsGroupList.First();
 				var news = new GAGNews(application.CurrentUser, group) { Subject = "Signál", Message = "Nová zpráva" };
 				news.Save();
+				var errorGroupId = Convert.ToInt32(GAGPersistor.Persistor.GetSingleResult("SELECT gag_id_provider.NEXTVAL FROM dual"));
+				using (var insert = GAGPersistor.Persistor.Connection.CreateCommand("INSERT INTO gag_error_group (id, id_user, name) VALUES (:id, :id_user, :name)")) {
+					insert.Parameters.AddWithValue("id", errorGroupId);
+					insert.Parameters.AddWithValue("id_user", application.CurrentUser.Id);
+					insert.Parameters.AddWithValue("name", "Chyby testu");
+					insert.ExecuteNonQuery();
+				}
+				GAGErrors error = null;
 				try {
 					application.NewsGroupList.AllSubscribe();
 					GAGNewsGroupList.SaveSubscribedIds(application.NewsGroupList);
@@ -170,12 +178,26 @@ namespace GAG.Tests
 					App.Click(form, "butRefresh");
 					Assert.False(App.Get<ToolStripStatusLabel>(form, "labNews").Visible);
 
+					App.Click(form, "butRefresh"); // the new error group comes with the cleared caches
+					application.ErrorsGroupList.AllSubscribe();
+					GAGErrorsGroupList.SaveSubscribedIds(application.ErrorsGroupList);
+					GAGErrors.LastViewed = DateTime.Now.AddMinutes(-1);
+					error = new GAGErrors(application.CurrentUser, application.ErrorsGroupList.Single(it => it.Id == errorGroupId)) { Subject = "Pád", Message = "Spadlo to." };
+					error.Save();
+					App.Click(form, "butRefresh");
+					Assert.True(App.Get<ToolStripStatusLabel>(form, "labErrors").Visible);
+					error.Delete();
+					App.Click(form, "butRefresh");
+					Assert.False(App.Get<ToolStripStatusLabel>(form, "labErrors").Visible);
+
 					Assert.NotNull(App.Get<GAGNewsGroupList>(application, "_NewsGroupList"));
 					application.CloseConnection();
 					application.OpenConnection();
 					Assert.Null(App.Get<GAGNewsGroupList>(application, "_NewsGroupList"));
 				} finally {
 					news.Delete();
+					error?.Delete();
+					GAGPersistor.Persistor.Delete("gag_error_group", errorGroupId);
 				}
 				form.Close();
 			});

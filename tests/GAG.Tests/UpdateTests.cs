@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -77,27 +78,46 @@ namespace GAG.Tests
 		}
 
 		[Fact]
-		public void ANewerReleaseOfTheProgramIsOfferedAtStartAndAnEqualOneIsNot()
+		public void ANewerReleaseOfTheProgramIsOfferedAtStartAndAnEqualOneIsNotAndYesInstallsIt()
 		{
 			App.Run(() => {
 				var form = App.Open();
 				var gag = App.Application(form);
-				var application = new GAGApplication { Name = "GAG.Tests", EnterPoint = "GAG.Tests.exe", Guid = gag.Guid };
+				// the release packs GAG.exe's build, as a GAG build registered through the GAGLibrary example
+				var zip = Path.Combine(Path.GetTempPath(), "gag-release-" + Guid.NewGuid().ToString("N") + ".zip");
+				ZipFile.CreateFromDirectory(Build, zip);
+				var application = new GAGApplication { Name = "GAG.Tests", EnterPoint = "GAG.exe", Guid = gag.Guid };
 				application.Save();
+				string copy = null;
 				try {
 					var version = gag.Version;
 					var newer = new Version(version.Major, version.Minor, version.Build, version.Revision + 1);
+					GAGRelease offered = null;
 					foreach (var release in new[] { version, newer }) {
-						new GAGRelease { Application = application, Version = release, GAGDbCompatibility = new GAGDbCompatibility("GAG", 1) }.Save();
-						Assert.Equal(release == newer ? newer : null, gag.GetNewRelease()?.Version);
+						new GAGRelease { Application = application, Version = release, GAGDbCompatibility = new GAGDbCompatibility("GAG", 1), ZipFile = zip }.Save();
+						offered = gag.GetNewRelease();
+						Assert.Equal(release == newer ? newer : null, offered?.Version);
 					}
+					copy = Path.Combine(offered.GetVersionPath(), "GAG.exe");
 
 					form.Close();
-					var dialogs = App.Answering(() => form = App.Open(), App.Press(DialogResult.No));
+					var dialogs = App.Answering(() => form = App.Open(), App.Press(DialogResult.Yes));
 					Assert.Equal(": Yes No", dialogs.Single()); // the question (its text is painted, not a control)
+					// AGAG.Actualize: downloaded into the temporary folder, started to update this program's folder, and closed
+					var started = File.ReadAllText(Path.Combine("/proc", Started(copy, 50).Single().ToString(), "cmdline")).Split('\0');
+					Assert.Equal(new[] { "/UPDATE", "/ProcessId:" + Process.GetCurrentProcess().Id, "/path:" + Path.GetDirectoryName(typeof(App).Assembly.Location) },
+						started.Skip(Array.IndexOf(started, copy) + 1).Take(3));
+					Assert.True(form.IsDisposed);
+					Assert.True(File.Exists(gag.UserAppStorage));
 				} finally {
+					if (copy != null)
+						foreach (var id in Started(copy, 1))
+							Process.GetProcessById(id).Kill();
+					if (!gag.IsConnected)
+						gag.OpenConnection();
 					application.Delete();
 					form.Close();
+					File.Delete(zip);
 				}
 			});
 		}
