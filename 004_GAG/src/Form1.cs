@@ -637,7 +637,7 @@ namespace GAG
 			this.butCopyCommandLine.Click += new System.EventHandler(this.butCopyCommandLine_Click);
 
 			this.butExportDirectory.Name = "butExportDirectory";
-			this.butExportDirectory.Text = "Export do &adresáře…";
+			this.butExportDirectory.Text = "Export do adresáře…";
 			this.butExportDirectory.Click += new System.EventHandler(this.butExportDirectory_Click);
 
 			this.butExportFile.Name = "butExportFile";
@@ -663,7 +663,7 @@ namespace GAG
 			this.butDeleteFolder.Click += new System.EventHandler(this.butDeleteFolder_Click);
 
 			this.butChangePassword.Name = "butChangePassword";
-			this.butChangePassword.Text = "Změnit &heslo…";
+			this.butChangePassword.Text = "Změnit heslo…";
 			this.butChangePassword.Click += new System.EventHandler(this.butChangePassword_Click);
 
 			this.butRefresh.Name = "butRefresh";
