@@ -23,6 +23,9 @@ namespace GALMEZA.Tests
                 writer.Write(Czech);
             Assert.Equal("Prilis zlutoucky kun upel dabelske ody, LRO", Encoding.ASCII.GetString(stream.ToArray()));
             Assert.Equal(Encoding.ASCII.GetBytes("Zlutoucky"), new ASCIIEncodingNoCZ().GetBytes("Žluťoučký"));
+            char[] chars = "Žluť".ToCharArray();
+            new ASCIIEncodingNoCZ().GetBytes(chars, 0, chars.Length, new byte[4], 0);
+            Assert.Equal("Žluť", new string(chars));
         }
 
         [Fact]
@@ -34,6 +37,10 @@ namespace GALMEZA.Tests
             Assert.Equal("Čeština ř°", kamenicky.GetString(bytes));
             Assert.Equal(new byte[] { (byte)'?', (byte)'x' }, kamenicky.GetBytes("€x"));
             Assert.Equal(3, kamenicky.GetByteCount("Šíř"));
+            Assert.Equal("ešt", kamenicky.GetString(bytes, 1, 3));
+            byte[] buffer = new byte[3];
+            kamenicky.GetBytes("Češ", 0, 3, buffer, 0);
+            Assert.Equal(new byte[] { 128, (byte)'e', 168 }, buffer);
         }
 
         [Fact]

@@ -33,6 +33,11 @@ namespace GALMEZA.Tests
 
                 MyDataTable.SaveAsCSV(Table(), file, false, "\t", Encoding.UTF8, new CultureInfo("cs-CZ"));
                 Assert.Equal(new[] { "a\t1,5\t3", "b\t2,25\t4" }, File.ReadAllLines(file, Encoding.UTF8));
+
+                DataTable table = Table();
+                table.Rows[0]["Name"] = "x;\"y\"";
+                MyDataTable.SaveAsCSV(table, file, false, ";", Encoding.UTF8, new CultureInfo("cs-CZ"));
+                Assert.Equal("\"x;\"\"y\"\"\";1,5;3", File.ReadAllLines(file, Encoding.UTF8)[0]);
             }
             finally
             {

@@ -34,6 +34,7 @@ namespace GALMEZA.Tests
                 string.Format(IdentFormater.InvariantFormater, "{0:8:2}|{1:5}|{2:8:2}|{3:X}|{4:10:3}", 3.14159, -2, "abc", 255, 12345.5));
             InCzech(() => Assert.Equal("  3,14", string.Format(IdentFormater.Formater, "{0:6:2}", 3.14159)));
             Assert.Equal("3.1", string.Format(IdentFormater.GetGlobalizationFormater(NumberFormatInfo.InvariantInfo), "{0:1:1}", 3.14159));
+            Assert.Equal("[]", string.Format(IdentFormater.InvariantFormater, "[{0}]", (object)null));
         }
 
         [Fact]

@@ -55,6 +55,17 @@ namespace GALMEZA.Tests
         }
 
         [Fact]
+        public void StopFromTheCheckingCallbackStopsTheTimer()
+        {
+            CMinutesSynchroTimer timer = new CMinutesSynchroTimer(null, 20);
+            int checks = 0;
+            timer.OnCheckingTime += (s, e) => { if (Interlocked.Increment(ref checks) == 2) timer.Stop(); };
+            timer.Start();
+            Thread.Sleep(300);
+            Assert.Equal(2, checks);
+        }
+
+        [Fact]
         public void BgwSignalShortFormsRangeFromZeroToStep()
         {
             BgwSignal signal = new BgwSignal(BgwSignal.SignalTypeEnum.InitProgressBar, "Načítání", 10);

@@ -120,6 +120,8 @@ namespace GALMEZA.Library
 		#region definice proměnných
 
 		private Timer m_Timer;
+		// Běží mezi Start a Stop; m_Timer.Enabled je během obsluhy Elapsed false (AutoReset = false).
+		private bool m_IsRunning;
 
 		private int[] m_TimePlan = new int[0];
 		private DateTime m_LastTime = DateTime.MinValue;
@@ -136,6 +138,7 @@ namespace GALMEZA.Library
 		{
 			if (!m_Timer.Enabled)
 			{
+				m_IsRunning = true;
 				Timer_Elapsed(m_Timer, null);
 				m_Timer.Start();
 				
@@ -148,8 +151,9 @@ namespace GALMEZA.Library
 		/// </summary>
 		public void Stop()
 		{
-			if (m_Timer.Enabled)
+			if (m_IsRunning)
 			{
+				m_IsRunning = false;
 				m_Timer.Stop();
 
 				if (OnStop != null)
@@ -162,7 +166,7 @@ namespace GALMEZA.Library
 		/// </summary>
 		public void Reset()
 		{
-			if (m_Timer.Enabled)
+			if (m_IsRunning)
 				Stop();
 
 			m_Timer.Interval = CheckIntervalDefault;
@@ -324,7 +328,8 @@ namespace GALMEZA.Library
 			if (OnCheckingTime != null & retCheckingTime)
 				OnCheckingTime(this, e);
 
-			m_Timer.Start();
+			if (m_IsRunning)
+				m_Timer.Start();
 		}
 		#endregion callbacks
 	}

@@ -53,7 +53,7 @@ namespace GALMEZA.Library
         {
             IFormattable formattable = arg as IFormattable;
 
-            if (formattable == null) return arg.ToString();
+            if (formattable == null) return arg == null ? string.Empty : arg.ToString();
 
             if (string.IsNullOrEmpty(format))
                 return formattable.ToString(format, formatProvider);

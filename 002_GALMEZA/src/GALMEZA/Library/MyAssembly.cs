@@ -296,7 +296,8 @@ namespace GALMEZA.Library
 
 			// load
 
-			return new StreamReader(assembly.GetManifestResourceStream(fullName)).ReadToEnd();
+			using (StreamReader reader = new StreamReader(assembly.GetManifestResourceStream(fullName)))
+				return reader.ReadToEnd();
 		}
 
 		/// <summary>
@@ -381,7 +382,8 @@ namespace GALMEZA.Library
 					dotNETVersionList.Add(version);
 
 				foreach (string n in registryKey.GetSubKeyNames())
-					GetDotNETVersionList(dotNETVersionList, registryKey.OpenSubKey(n, RegistryKeyPermissionCheck.ReadSubTree));
+					using (RegistryKey subKey = registryKey.OpenSubKey(n, RegistryKeyPermissionCheck.ReadSubTree))
+						GetDotNETVersionList(dotNETVersionList, subKey);
 			}
 
 			private static string NormalizeVersion(string version, string sp)

@@ -205,8 +205,8 @@ namespace GALMEZA.Library
 
         /// <summary>
         /// Reads lines after the title until one parses as an int within minValue..maxValue
-        /// inclusive. A rejected entry is overwritten with spaces, and the cursor goes back for
-        /// another try.
+        /// inclusive; an empty line (or the end of input) gives defaultValue. A rejected entry is
+        /// overwritten with spaces, and the cursor goes back for another try.
         /// </summary>
         public static int GetInt(string title, int defaultValue, int minValue, int maxValue, ConsolePosition position, ConsoleColorSet inputTitleColor, ConsoleColorSet inputValueColor)
         {
@@ -218,6 +218,8 @@ namespace GALMEZA.Library
             {
                 valuePosition.SetPosition();
                 string valueString = Console.ReadLine();
+                if (string.IsNullOrEmpty(valueString))
+                    return defaultValue;
                 if (int.TryParse(valueString, out value) && value >= minValue && value <= maxValue)
                     break;
                 WriteAt(new string(' ', valueString.Length), valuePosition, inputValueColor);

@@ -33,7 +33,7 @@ namespace GALMEZA.Library
 			{
 				foreach (DataColumn column in dataTable.Columns)
 				{
-					streamWriter.Write(column.ColumnName);
+					streamWriter.Write(CsvField(column.ColumnName, columnDelimiter));
 					if (column != lastColumn)
 						streamWriter.Write(columnDelimiter);
 				}
@@ -47,9 +47,9 @@ namespace GALMEZA.Library
 				foreach (DataColumn column in dataTable.Columns)
 				{
 					if (column.DataType == typeof(float) || column.DataType == typeof(double) || column.DataType == typeof(decimal))
-						streamWriter.Write(Convert.ToString(row[column], cultureInfo));
+						streamWriter.Write(CsvField(Convert.ToString(row[column], cultureInfo), columnDelimiter));
 					else
-						streamWriter.Write(row[column]);
+						streamWriter.Write(CsvField(Convert.ToString(row[column]), columnDelimiter));
 
 					if (column != lastColumn)
 						streamWriter.Write(columnDelimiter);
@@ -57,6 +57,16 @@ namespace GALMEZA.Library
 
 				streamWriter.Write(streamWriter.NewLine);
 			}
+		}
+
+		/// <summary>
+		/// Hodnotu s oddělovačem, uvozovkou nebo koncem řádku uzavře do uvozovek (uvozovky zdvojí).
+		/// </summary>
+		private static string CsvField(string value, string columnDelimiter)
+		{
+			if (value.Contains(columnDelimiter) || value.IndexOfAny(new char[] { '"', '\r', '\n' }) >= 0)
+				return "\"" + value.Replace("\"", "\"\"") + "\"";
+			return value;
 		}
 
 		/// <summary>

@@ -85,8 +85,11 @@ namespace GALMEZA.Library
 			IC.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 			IC.DrawImage(image, x, y, z, w);
 			IC.Flush();
+			IC.Dispose();
 
-			return Icon.FromHandle(canvas.GetHicon());
+			Icon icon = Icon.FromHandle(canvas.GetHicon());
+			canvas.Dispose();
+			return icon;
 		}
 
 		#region Vrací image jako thumbnail o zadaňé šířku

@@ -268,9 +268,10 @@ namespace GALMEZA.Library
       int i = 0;
       foreach (string item in value)
       {
-        // A ';' inside an element is swapped for the NUL character so it cannot be read as the
-        // separator, and the string[] reader swaps it back. A null element throws here.
-        newValue[i++] = item.Replace(';', '\0');
+        // A ';' inside an element is swapped for the private-use character U+E000 (valid in XML,
+        // unlike NUL) so it cannot be read as the separator, and the string[] reader swaps it
+        // back. A null element throws here.
+        newValue[i++] = item.Replace(';', '\uE000');
       }
 
       // Save
@@ -546,8 +547,9 @@ namespace GALMEZA.Library
       string[] res = xAtr.Value.Split(';');
       for (int r = 0; r < res.Length; r++)
       {
-        // Restores the ';' characters that the string[] writer replaced with NUL.
-        res[r] = res[r].Replace('\0', ';');
+        // Restores the ';' characters that the string[] writer replaced with U+E000 (or, in files
+        // written before, with NUL).
+        res[r] = res[r].Replace('\uE000', ';').Replace('\0', ';');
       }
       return res;
     }

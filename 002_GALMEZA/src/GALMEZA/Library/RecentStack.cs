@@ -93,10 +93,15 @@ namespace GALMEZA.Library
         /// </summary>
         public void Save()
         {
-            RegistryKey m_SubKey = MyRegistry.UserAppDataRegistry.CreateSubKey(keyRecent);
-            int count = Count;
-            for (int i = 0; i < count; i++)
-                m_SubKey.SetValue(string.Format(keyItem, i), this[i]);
+            using (RegistryKey m_SubKey = MyRegistry.UserAppDataRegistry.CreateSubKey(keyRecent))
+            {
+                // items of an earlier, longer save go first, else Load would read them back
+                foreach (string name in m_SubKey.GetValueNames())
+                    m_SubKey.DeleteValue(name);
+                int count = Count;
+                for (int i = 0; i < count; i++)
+                    m_SubKey.SetValue(string.Format(keyItem, i), this[i]);
+            }
         }
 
         /// <summary>
@@ -104,7 +109,7 @@ namespace GALMEZA.Library
         /// </summary>
         public void Load()
         {
-            RegistryKey m_SubKey = MyRegistry.UserAppDataRegistry.CreateSubKey(keyRecent);
+            using (RegistryKey m_SubKey = MyRegistry.UserAppDataRegistry.CreateSubKey(keyRecent))
             try
             {
                 for (int i = MaxCount - 1; i >= 0; i--)

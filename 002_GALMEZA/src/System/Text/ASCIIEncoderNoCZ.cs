@@ -39,6 +39,7 @@ namespace System.Text
         /// <returns></returns>
         public override int GetBytes(char[] chars, int charIndex, int charCount, byte[] bytes, int byteIndex, bool flush)
         {
+            chars = (char[])chars.Clone(); // the caller's characters stay as they were
             for (int i = charIndex + charCount - 1; i >= charIndex; i--)
             {
                 if (chars[i] >= 193)

@@ -184,7 +184,7 @@ namespace System.Text
         /// <summary>
         /// Kódové stránka ve Windows.
         /// </summary>
-        public override int WindowsCodePage => 1252;
+        public override int WindowsCodePage => 1250;
 
         /// <summary>
         /// Celý název kódovací schematu.
@@ -231,5 +231,25 @@ namespace System.Text
             encoder.GetBytes(chars, 0, chars.Length, bytes, 0, true);
             return bytes;
         }
+
+        /// <summary>
+        /// Metoda pro kódování části pole znaků do pole byte.
+        /// </summary>
+        public override int GetBytes(char[] chars, int charIndex, int charCount, byte[] bytes, int byteIndex) => GetEncoder().GetBytes(chars, charIndex, charCount, bytes, byteIndex, true);
+
+        /// <summary>
+        /// Metoda pro kódování části řetězce do pole byte.
+        /// </summary>
+        public override int GetBytes(string s, int charIndex, int charCount, byte[] bytes, int byteIndex) => GetBytes(s.ToCharArray(), charIndex, charCount, bytes, byteIndex);
+
+        /// <summary>
+        /// Metoda pro dekódování části pole byte do pole znaků.
+        /// </summary>
+        public override int GetChars(byte[] bytes, int byteIndex, int byteCount, char[] chars, int charIndex) => GetDecoder().GetChars(bytes, byteIndex, byteCount, chars, charIndex);
+
+        /// <summary>
+        /// Metoda pro dekódování části pole byte.
+        /// </summary>
+        public override string GetString(byte[] bytes, int index, int count) => new string(GetChars(bytes, index, count));
     }
 }
