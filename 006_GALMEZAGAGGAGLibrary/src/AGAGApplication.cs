@@ -389,7 +389,7 @@ namespace GALMEZA.GAG.GAGLibrary
                         _CurrentUser = null;
                         _UCF = null;
                         CloseConnection();
-                        throw new Exception("Chyba při pokusu o připojení do databáze.\r\n\r\nChyba:\r\n" + ex.Message);
+                        throw new Exception("Chyba při pokusu o připojení do databáze.\r\n\r\nChyba:\r\n" + ex.Message, ex);
                     }
                 }
                 else

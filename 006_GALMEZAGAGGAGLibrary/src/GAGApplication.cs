@@ -196,9 +196,12 @@ namespace GALMEZA.GAG.GAGLibrary
             {
                 if (isNew)
                     Id = null;
-                com.Dispose();
 
                 throw;
+            }
+            finally
+            {
+                com.Dispose();
             }
         }
 
@@ -242,6 +245,7 @@ namespace GALMEZA.GAG.GAGLibrary
             catch
             {
                 GAGPersistor.Persistor.Connection.Rollback();
+                throw;
             }
         }
 
@@ -316,7 +320,10 @@ namespace GALMEZA.GAG.GAGLibrary
             gfx.InterpolationMode = InterpolationMode.High;
             gfx.DrawImage(image, 0, 0, size, size);
             gfx.Flush();
-            return System.Drawing.Icon.FromHandle(smallIcon.GetHicon());
+            gfx.Dispose();
+            Icon icon = System.Drawing.Icon.FromHandle(smallIcon.GetHicon());
+            smallIcon.Dispose();
+            return icon;
         }
 
         private byte[] ImageToByteArray(Icon icon)

@@ -46,8 +46,8 @@ namespace GALMEZA.GAG.GAGLibrary
                 GuidAttribute guidAttribute = Attribute.GetCustomAttribute(assembly, typeof(GuidAttribute)) as GuidAttribute;
                 if (guidAttribute != null)
                     assemblyInfo.Guid = new Guid(guidAttribute.Value);
-                assemblyInfo.Name = (Attribute.GetCustomAttribute(assembly, typeof(AssemblyTitleAttribute)) as AssemblyTitleAttribute).Title;
-                assemblyInfo.Description = (Attribute.GetCustomAttribute(assembly, typeof(AssemblyDescriptionAttribute)) as AssemblyDescriptionAttribute).Description;
+                assemblyInfo.Name = (Attribute.GetCustomAttribute(assembly, typeof(AssemblyTitleAttribute)) as AssemblyTitleAttribute)?.Title;
+                assemblyInfo.Description = (Attribute.GetCustomAttribute(assembly, typeof(AssemblyDescriptionAttribute)) as AssemblyDescriptionAttribute)?.Description;
                 assemblyInfo.GAGDbCompatibility = Attribute.GetCustomAttribute(assembly, typeof(GAGDbCompatibility)) as GAGDbCompatibility;
                 assemblyInfo.FunctionalityList = new GAGExtendedFunctionalityList(assembly);
             }

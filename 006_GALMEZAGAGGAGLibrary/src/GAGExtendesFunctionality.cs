@@ -21,7 +21,8 @@ namespace GALMEZA.GAG.GAGLibrary
                 obj = new GAGExtendedRunFunctionality();
             }
 
-            obj.SetByDataRow(row, string.Empty, string.Empty);
+            if (row != null)
+                obj.SetByDataRow(row, string.Empty, string.Empty);
 
             return obj;
         }
@@ -187,7 +188,7 @@ namespace GALMEZA.GAG.GAGLibrary
             try
             {
                 com.Parameters.AddWithValue(":id", Id);
-                if (_GAGApplication == null)
+                if (_GAGApplication == null || (_IsNew && _GAGApplication.Id == null))
                     com.Parameters.AddWithValue(":id_application", DBNull.Value);
                 else if (_GAGApplication != null && _GAGApplication.Id != null)
                     com.Parameters.AddWithValue(":id_application", _GAGApplication.Id);
@@ -197,10 +198,9 @@ namespace GALMEZA.GAG.GAGLibrary
                 com.ExecuteNonQuery();
                 _IsNew = false;
             }
-            catch
+            finally
             {
                 com.Dispose();
-                throw;
             }
         }
 

@@ -224,8 +224,10 @@ namespace GALMEZA.GAG.GAGLibrary {
                 if (isNew) {
                     Id = null;
                 }
-                sqlCommand.Dispose();
                 throw;
+            }
+            finally {
+                sqlCommand.Dispose();
             }
         }
     }

@@ -171,15 +171,16 @@ namespace GALMEZA.GAG.GAGLibrary {
                     "SELECT count(id) FROM gag_news WHERE time_stamp >= :timeStamp AND id_news_group in ({0})",
                     idsAsString.Length == 0 ? "-1" : idsAsString
                 );
-            Devart.Data.Oracle.OracleCommand oracleCommand = GAGPersistor.Persistor.Connection.CreateCommand();
+            using (Devart.Data.Oracle.OracleCommand oracleCommand = GAGPersistor.Persistor.Connection.CreateCommand()) {
             oracleCommand.CommandText = sCommand;
             oracleCommand.Parameters.Add("timeStamp", timeStamp);
-            Devart.Data.Oracle.OracleDataReader oracleReader = oracleCommand.ExecuteReader(System.Data.CommandBehavior.SingleResult);
+            using (Devart.Data.Oracle.OracleDataReader oracleReader = oracleCommand.ExecuteReader(System.Data.CommandBehavior.SingleResult))
             if (oracleReader.Read()) {
                 return System.Convert.ToInt32(oracleReader.GetValue(0));
             }
             else {
                 return 0;
+            }
             }
         }
     }

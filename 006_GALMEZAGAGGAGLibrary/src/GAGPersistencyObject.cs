@@ -137,7 +137,7 @@ namespace GALMEZA.GAG.GAGLibrary {
                 return false;
             }
             if (((GAGPersistencyObject) obj).Id == Id) {
-                return true;
+                return Id.HasValue || ReferenceEquals(this, obj); // unsaved objects are equal to themselves only
             }
             return false;
         }

@@ -136,13 +136,14 @@ namespace GALMEZA.GAG.GAGLibrary
 		internal int GetNewId(string sequencer)
 		{
 			string query = "SELECT " + sequencer + ".NEXTVAL FROM dual";
-			OracleCommand cmd = Persistor.Connection.CreateCommand();
+			using (OracleCommand cmd = Persistor.Connection.CreateCommand()) {
 			cmd.CommandText = query;
-			OracleDataReader reader = cmd.ExecuteReader(CommandBehavior.SingleResult);
+			using (OracleDataReader reader = cmd.ExecuteReader(CommandBehavior.SingleResult))
 			if (reader.Read()) {
 				return reader.GetInt32(0);
 			} else {
 				throw new ArgumentOutOfRangeException("Unattached Id.");
+			}
 			}
 		}
 
@@ -153,10 +154,11 @@ namespace GALMEZA.GAG.GAGLibrary
 		/// <returns></returns>
 		public object GetSingleResult(string query)
 		{
-			OracleCommand cmd = Persistor.Connection.CreateCommand();
+			using (OracleCommand cmd = Persistor.Connection.CreateCommand()) {
 			cmd.CommandText = query;
-			OracleDataReader reader = cmd.ExecuteReader(System.Data.CommandBehavior.SingleResult);
+			using (OracleDataReader reader = cmd.ExecuteReader(System.Data.CommandBehavior.SingleResult))
 			return reader.Read() ? reader.GetValue(0) : null;
+			}
 		}
 
 		/// <summary>

@@ -225,8 +225,9 @@ namespace GALMEZA.GAG.GAGLibrary
 			    if (save_as_new) {
 				    Id = null;
 			    }
-			    cmd.Dispose();
 			    throw;
+			    } finally {
+			    cmd.Dispose();
 			    }
 		}
         

@@ -110,7 +110,7 @@ namespace GALMEZA.GAG.GAGLibrary
 			public readonly int Min;
 			public readonly int Max;
 			public readonly int Count;
-			public readonly int Size;
+			public readonly long Size;
 
 			internal ReleaseStatistic(DataTable dataTable1, DataTable dataTable2)
 			{
@@ -120,8 +120,8 @@ namespace GALMEZA.GAG.GAGLibrary
 					Max= 0;	
 				} else {
 					row=dataTable1.Rows[0];
-					Min= Convert.ToInt32(row["min"]);
-					Max= Convert.ToInt32(row["max"]);					
+					Min= row["min"] == DBNull.Value ? 0 : Convert.ToInt32(row["min"]);
+					Max= row["max"] == DBNull.Value ? 0 : Convert.ToInt32(row["max"]);					
 				}
 				if (dataTable2.Rows.Count == 0) {
 					Count= 0;
@@ -129,7 +129,7 @@ namespace GALMEZA.GAG.GAGLibrary
 				} else {
 					row=dataTable2.Rows[0];
 					Count= Convert.ToInt32(row["count"]);
-					Size= Convert.ToInt32(row["totalsize"]);					
+					Size= row["totalsize"] == DBNull.Value ? 0 : Convert.ToInt64(row["totalsize"]);					
 				}
 			}
 		} //Statistic class

@@ -41,7 +41,12 @@ namespace GALMEZA.GAG.GAGLibrary
 
         public static GAGRelease AnalyseRelease(String file)
         {
-            Assembly asm = Assembly.LoadFile(file);
+            Assembly asm;
+            try {
+                asm = Assembly.LoadFile(file);
+            } catch (BadImageFormatException) {
+                return null; // not a .NET assembly
+            }
             return new GAGRelease(asm);
         }
     }

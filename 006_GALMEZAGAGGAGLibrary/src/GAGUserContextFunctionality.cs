@@ -50,8 +50,11 @@ namespace GALMEZA.GAG.GAGLibrary
 				if (isNew)
 					this.Id = null;
 
-				command.Dispose();
 				throw;
+			}
+			finally
+			{
+				command.Dispose();
 			}
 		}
 		#endregion

@@ -341,6 +341,7 @@ namespace GALMEZA.GAG.GAGLibrary
 			if (baseRegistryKey != null)
 			{
 				GetDotNETVersionList(result, baseRegistryKey);
+				baseRegistryKey.Close();
 
 				result.Sort(new VersionComparer());
 
@@ -364,7 +365,8 @@ namespace GALMEZA.GAG.GAGLibrary
 				dotNETVersionList.Add(version);
 
 			foreach (string subKeyName in registryKey.GetSubKeyNames())
-				GetDotNETVersionList(dotNETVersionList, registryKey.OpenSubKey(subKeyName, RegistryKeyPermissionCheck.ReadSubTree));
+				using (RegistryKey subKey = registryKey.OpenSubKey(subKeyName, RegistryKeyPermissionCheck.ReadSubTree))
+					GetDotNETVersionList(dotNETVersionList, subKey);
 		}
 
 		private static string NormalizeVersion(string version, string sp)

@@ -20,7 +20,7 @@ namespace GALMEZA.GAG.GAGLibrary
 
 		public static string GetValue(string name, string defValue)
 		{
-			return UserAppDataRegistry.GetValue(name, defValue).ToString();
+			return UserAppDataRegistry.GetValue(name, defValue)?.ToString();
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.IO.Compression;
+using Devart.Data.Oracle;
 using GALMEZA.GAG.GAGLibrary;
 using Xunit;
 
@@ -90,6 +91,30 @@ namespace GALMEZA.GAG.GAGLibrary.Tests
 		}
 
 		[Fact]
+		public void DeleteThatFailsKeepsTheApplicationAndThrows()
+		{
+			Db.Run(() => {
+				Db.Login();
+				GAGApplication application = NewApplication("Zamčená", "1.0.0.0");
+				// another session holds the application's row, so the delete fails after lock_timeout
+				using (OracleConnection other = new OracleConnection(Db.Connection + ";User Id=gag_other;Password=gag_other")) {
+					other.Open();
+					other.BeginTransaction();
+					using (OracleCommand command = other.CreateCommand("SELECT id FROM gag_application WHERE id = :id FOR UPDATE")) {
+						command.Parameters.AddWithValue("id", application.Id);
+						command.ExecuteNonQuery();
+					}
+					Db.Scalar("SET lock_timeout = 500");
+					Assert.Throws<OracleException>(() => application.Delete());
+					Db.Scalar("RESET lock_timeout");
+					other.Rollback();
+				}
+				Assert.NotNull(application.GetLastRelease());
+				application.Delete();
+			});
+		}
+
+		[Fact]
 		public void ReleaseKeepsItsPackDownloadsAndRuns()
 		{
 			Db.Run(() => {
@@ -140,6 +165,14 @@ namespace GALMEZA.GAG.GAGLibrary.Tests
 
 					GAGReleaseList.ReleaseStatistic statistic = GAGReleaseList.GetStatistic();
 					Assert.True(statistic.Max >= 4 && statistic.Min >= 1 && statistic.Count >= 4 && statistic.Size > 0);
+					GAGPersistor.Persistor.Connection.BeginTransaction();
+					try {
+						GAGPersistor.Persistor.Delete("gag_release", "id IS NOT NULL");
+						statistic = GAGReleaseList.GetStatistic();
+						Assert.Equal((0, 0, 0, 0L), (statistic.Min, statistic.Max, statistic.Count, statistic.Size));
+					} finally {
+						GAGPersistor.Persistor.Connection.Rollback();
+					}
 
 					Assert.Equal(1, GAGReleaseList.Reduce(3, application.Id.Value));
 					Assert.Equal(new[] { "1.2.0.0", "1.9.0.0", "1.10.0.0" }, Versions(application));

@@ -51,6 +51,12 @@ namespace GALMEZA.GAG.GAGLibrary.Tests
 					Assert.Equal(2, all.Count(f => f.Id >= 990001 && f.Id <= 990002));
 
 					plain.Delete();
+					Assert.Null(GAGExtendedFunctionality.ObjectFactory(990001).Name);
+					// one of an application not saved yet is stored without the application
+					GAGExtendedFunctionality unsaved = new GAGExtendedRunFunctionality(990001, "Neuložená", "", new GAGApplication(), "GAG");
+					unsaved.Save();
+					Assert.IsNotType<GAGExtendedRunFunctionality>(GAGExtendedFunctionality.ObjectFactory(990001));
+					unsaved.Delete();
 					Assert.Throws<NullReferenceException>(() => new GAGExtendedFunctionality().Load(990001));
 				} finally {
 					application.Delete();

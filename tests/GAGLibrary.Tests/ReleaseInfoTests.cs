@@ -99,6 +99,7 @@ namespace GALMEZA.GAG.GAGLibrary.Tests
 			GAGReleaseInfo info = Assert.Single(new GAGReleaseInfoList(_dir));
 			Assert.Null(info.Name);
 			Assert.Equal(Guid.Empty, info.Guid);
+			File.WriteAllText(Path.Combine(_dir, "nativni.exe"), "MZ");
 			Assert.Empty(new GAGUploader().AnalyseDirectory(_dir));
 		}
 

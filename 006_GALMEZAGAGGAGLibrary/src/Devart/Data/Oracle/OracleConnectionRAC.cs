@@ -7,6 +7,9 @@ namespace Devart.Data.Oracle
 {
     internal class OracleConnectionRAC : OracleConnection
     {
+        // Data Source as given: Open sets Server to the host it tries, so a later Open reads the address list here.
+        private string _AddressList;
+
         public OracleConnectionRAC()
             : base()
         {
@@ -24,7 +27,12 @@ namespace Devart.Data.Oracle
         public override void Open()
         {
             OracleException lastException = null;
-            AddressList addressList = new AddressList(Server);
+            if (_AddressList == null)
+            {
+                _AddressList = Server;
+            }
+
+            AddressList addressList = new AddressList(_AddressList);
             for (Address address = addressList.GetNextAddress(); address != null; address = addressList.GetNextAddress())
             {
                 try
