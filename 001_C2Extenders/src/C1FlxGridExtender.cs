@@ -212,16 +212,18 @@ namespace C2Extenders
             {
                 if (flexGrid.Rows[row].Visible)
                 {
+                    bool isFirst = true;
                     for (int col = startCol; col <= endCol; col++)
                     {
-                        if (flexGrid.Cols[col].Visible)
+                        if (includeHideColumns || flexGrid.Cols[col].Visible)
                         {
-                            result.Append(flexGrid.GetDataDisplay(row, col));
-
-                            if (col < endCol)
+                            if (!isFirst)
                             {
                                 result.Append(';');
                             }
+                            isFirst = false;
+
+                            result.Append(flexGrid.GetDataDisplay(row, col));
                         }
                     }
 
@@ -624,7 +626,7 @@ namespace C2Extenders
                 foreach (string columnName in order)
                 {
                     bool ok = false;
-                    while (!ok || index >= flexGrid.Cols.Count)
+                    while (!ok && index < flexGrid.Cols.Count)
                     {
                         string actualColumnName = flexGrid.Cols[index].Name;
                         if (order.Contains(actualColumnName))

@@ -107,7 +107,7 @@ namespace C2Extenders {
                     if (ignoreInvalidSheet) { return null; }
                     throw new Exception(string.Format("Sloupec {0} neexistuje. Záložka {1}; Řádek {2}; Prohledávané sloupce {3}-{4}", c.ColumnName, sheet.Name, headerRowIndex + 1, ColumnAddress(columnMinIndex), ColumnAddress(columnMaxIndex)));
                 }
-                c.ExtendedProperties.Add("SourceIndex", columnIndex.Value);
+                c.ExtendedProperties["SourceIndex"] = columnIndex.Value;
             }
 
             var result = new DataTable();

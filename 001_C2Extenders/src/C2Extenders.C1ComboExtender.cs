@@ -93,10 +93,14 @@ namespace C2Extenders
 
 			if (userFriendly)
 			{
+				// a repeated ShowData keeps one handler of each
+				combo.GotFocus -= new System.EventHandler(combo_GotFocus);
 				combo.GotFocus += new System.EventHandler(combo_GotFocus);
+				combo.KeyDown -= new System.Windows.Forms.KeyEventHandler(combo_KeyDown);
 				combo.KeyDown += new System.Windows.Forms.KeyEventHandler(combo_KeyDown);
 			}
 
+			combo.KeyDown -= new System.Windows.Forms.KeyEventHandler(combo_KeyDownApps);
 			combo.KeyDown += new System.Windows.Forms.KeyEventHandler(combo_KeyDownApps);
 		}
 
