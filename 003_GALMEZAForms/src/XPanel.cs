@@ -123,7 +123,7 @@ namespace GALMEZA.Forms {
 					if(index < _InfoTextList.Count) {
 						infoText = _InfoTextList[index];
 						infoText.Text1 = column.Caption + ": ";
-						if(column.DataType == typeof(Boolean)) {
+						if(column.DataType == typeof(Boolean) && row[column.Index] != DBNull.Value) {
 							infoText.Text2 = ((Convert.ToBoolean(row[column.Index]) == true) ? "Ano" : "Ne");
 						} else {
 							infoText.Text2 = Convert.ToString(row[column.Index]);
@@ -166,7 +166,7 @@ namespace GALMEZA.Forms {
 					if(index < _InfoTextList.Count) {
 						infoText = _InfoTextList[index];
 						infoText.Text1 = column.Caption + ": ";
-						if(column.DataType == typeof(Boolean)) {
+						if(column.DataType == typeof(Boolean) && row[column] != DBNull.Value) {
 							infoText.Text2 = ((Convert.ToBoolean(row[column]) == true) ? "Ano" : "Ne");
 						} else {
 							infoText.Text2 = Convert.ToString(row[column]);
