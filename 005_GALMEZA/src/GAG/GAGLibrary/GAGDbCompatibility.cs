@@ -14,7 +14,7 @@ namespace GALMEZA.GAG.GAGLibrary
 
         public GAGDbCompatibility(DataRow row, string modelField, string versionField)
         {
-            DbModelRequired = Convert.ToString(row[modelField]);
+            DbModelRequired = Convert.ToString(row[modelField]).Trim().ToUpper();
             DbVersionRequired = Convert.ToInt32(row[versionField]);
         }
 
