@@ -154,13 +154,13 @@ namespace GAG
             try
             {
                 _News.Save();
+                this.DialogResult = DialogResult.OK;
             }
             catch (Exception x)
             {
                 MessageBox.Show(x.Message, "Uložit novinku", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             this.Cursor = Cursors.Default;
-            this.DialogResult = DialogResult.OK;
         }
 
         private void butCancel_Click(object sender, EventArgs e)

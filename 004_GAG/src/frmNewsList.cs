@@ -140,8 +140,7 @@ namespace GAG
 		private void EditNews(GAGNews news, bool readOnly)
 		{
 			bool isNew = news.IsNew;
-			frmNews frm = new frmNews(_Application, news, readOnly);
-
+			using (frmNews frm = new frmNews(_Application, news, readOnly))
 			if (frm.ShowDialog(this) == DialogResult.OK)
 			{
 				if (isNew)
@@ -350,9 +349,8 @@ namespace GAG
 		{
 			this.Cursor = Cursors.WaitCursor;
 
-			frmNewsSettings frm = new frmNewsSettings(_Application);
-
 			// Rows are reloaded only when the settings were saved with OK.
+			using (frmNewsSettings frm = new frmNewsSettings(_Application))
 			if (frm.ShowDialog(this) == DialogResult.OK)
 			{
 				RefreshData();
@@ -379,10 +377,14 @@ namespace GAG
 				try
 				{
 					GAGNews news = GetCurrentNews();
-					news.Delete();
-					// The grid row goes only after Delete succeeds; if Delete throws, the row
-					// stays.
-					lisItems.RemoveSelectedRows();
+					// GetCurrentNews has shown its error when it gives null.
+					if (news != null)
+					{
+						news.Delete();
+						// The grid row goes only after Delete succeeds; if Delete throws, the row
+						// stays.
+						lisItems.RemoveSelectedRows();
+					}
 				}
 				catch (Exception ex)
 				{

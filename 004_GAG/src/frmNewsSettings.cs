@@ -1,7 +1,7 @@
 /*
  * Lets the user tick which news groups to follow, starting from each group's Subscribe flag, and
- * shows the selected group's description. OK stays disabled until a box changes; it then rewrites
- * every group's flag, saves, and returns OK so the caller reloads.
+ * shows the selected group's description. OK stays disabled until a box changes (but for the first-time
+ * settings); it then rewrites every group's flag, saves, and returns OK so the caller reloads.
  */
 namespace GAG
 {
@@ -51,6 +51,9 @@ namespace GAG
 			{
 				lisItems.SelectedIndex = 0;
 			}
+			// Adding a ticked item raised ItemCheck: OK waits for the user's own change, but for the
+			// first-time settings, whose ticks are not saved yet.
+			butOk.Enabled = !_Application.WasSubscribeSet;
 		}
 
 

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
+using Devart.Data.Oracle;
 using GALMEZA.GAG.GAGLibrary;
 using Microsoft.Win32;
 using Xunit;
@@ -170,6 +171,44 @@ namespace GAG.Tests
 				}, Edit("Upravená" + tag, "Nový text", null));
 				news.Load(news.Id.Value);
 				Assert.Equal("Upravená" + tag + " Nový text", news.Subject + " " + news.Message);
+				news.Delete();
+				form.Close();
+			});
+		}
+
+		[Fact]
+		public void NewsThatFailsToSaveStaysInItsDialog()
+		{
+			App.Run(() => {
+				var tag = Tag();
+				var form = Open("gag_admin", "Provoz");
+				var news = Add(form, "Provoz", "Původní" + tag);
+				var afterError = DialogResult.Abort;
+				// another session holds the news' row, so the save fails after lock_timeout
+				using (var other = new OracleConnection(App.Connection + ";User Id=gag_other;Password=gag_other")) {
+					other.Open();
+					other.BeginTransaction();
+					using (var command = other.CreateCommand("SELECT id FROM gag_news WHERE id = :id FOR UPDATE")) {
+						command.Parameters.AddWithValue("id", news.Id);
+						command.ExecuteNonQuery();
+					}
+					GAGPersistor.Persistor.Connection.CreateCommand("SET lock_timeout = 500").ExecuteNonQuery();
+					var texts = List(form, (list, grid) => {
+						Select(grid, news);
+						App.Click(list, "butEditNews");
+					}, f => f.BeginInvoke(new Action(() => {
+						App.Get<TextBox>(f, "texSubject").Text = "Upravená" + tag;
+						App.Click(f, "butOk");
+						afterError = f.DialogResult;
+						other.Rollback();
+						App.Click(f, "butOk");
+					})), App.Press(DialogResult.OK));
+					GAGPersistor.Persistor.Connection.CreateCommand("RESET lock_timeout").ExecuteNonQuery();
+					Assert.StartsWith("Uložit novinku:", texts[1]);
+				}
+				Assert.Equal(DialogResult.None, afterError);
+				news.Load(news.Id.Value);
+				Assert.Equal("Upravená" + tag, news.Subject);
 				news.Delete();
 				form.Close();
 			});
