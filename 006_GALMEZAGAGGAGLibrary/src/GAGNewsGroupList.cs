@@ -172,15 +172,16 @@ namespace GALMEZA.GAG.GAGLibrary {
                     idsAsString.Length == 0 ? "-1" : idsAsString
                 );
             using (Devart.Data.Oracle.OracleCommand oracleCommand = GAGPersistor.Persistor.Connection.CreateCommand()) {
-            oracleCommand.CommandText = sCommand;
-            oracleCommand.Parameters.Add("timeStamp", timeStamp);
-            using (Devart.Data.Oracle.OracleDataReader oracleReader = oracleCommand.ExecuteReader(System.Data.CommandBehavior.SingleResult))
-            if (oracleReader.Read()) {
-                return System.Convert.ToInt32(oracleReader.GetValue(0));
-            }
-            else {
-                return 0;
-            }
+                oracleCommand.CommandText = sCommand;
+                oracleCommand.Parameters.Add("timeStamp", timeStamp);
+                using (Devart.Data.Oracle.OracleDataReader oracleReader = oracleCommand.ExecuteReader(System.Data.CommandBehavior.SingleResult)) {
+                    if (oracleReader.Read()) {
+                        return System.Convert.ToInt32(oracleReader.GetValue(0));
+                    }
+                    else {
+                        return 0;
+                    }
+                }
             }
         }
     }

@@ -137,13 +137,14 @@ namespace GALMEZA.GAG.GAGLibrary
 		{
 			string query = "SELECT " + sequencer + ".NEXTVAL FROM dual";
 			using (OracleCommand cmd = Persistor.Connection.CreateCommand()) {
-			cmd.CommandText = query;
-			using (OracleDataReader reader = cmd.ExecuteReader(CommandBehavior.SingleResult))
-			if (reader.Read()) {
-				return reader.GetInt32(0);
-			} else {
-				throw new ArgumentOutOfRangeException("Unattached Id.");
-			}
+				cmd.CommandText = query;
+				using (OracleDataReader reader = cmd.ExecuteReader(CommandBehavior.SingleResult)) {
+					if (reader.Read()) {
+						return reader.GetInt32(0);
+					} else {
+						throw new ArgumentOutOfRangeException("Unattached Id.");
+					}
+				}
 			}
 		}
 
@@ -155,9 +156,9 @@ namespace GALMEZA.GAG.GAGLibrary
 		public object GetSingleResult(string query)
 		{
 			using (OracleCommand cmd = Persistor.Connection.CreateCommand()) {
-			cmd.CommandText = query;
-			using (OracleDataReader reader = cmd.ExecuteReader(System.Data.CommandBehavior.SingleResult))
-			return reader.Read() ? reader.GetValue(0) : null;
+				cmd.CommandText = query;
+				using (OracleDataReader reader = cmd.ExecuteReader(System.Data.CommandBehavior.SingleResult))
+					return reader.Read() ? reader.GetValue(0) : null;
 			}
 		}
 
