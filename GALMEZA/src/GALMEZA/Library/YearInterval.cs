@@ -131,17 +131,17 @@ namespace GALMEZA.Library
         return false;
       }
 
-      YearInterval obj1 = (YearInterval)obj;
+      YearInterval other = (YearInterval)obj;
 
       // Nullable eq
-      if (obj1.ValidFrom != this.ValidFrom)
+      if (other.ValidFrom != this.ValidFrom)
       {
         // Nullable comparison: two null bounds are equal, and null never equals a number.
         return false;
       }
 
       // Nullable eq
-      if (obj1.ValidTo != this.ValidTo)
+      if (other.ValidTo != this.ValidTo)
       {
         return false;
       }
