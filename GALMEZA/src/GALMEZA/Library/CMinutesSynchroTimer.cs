@@ -304,15 +304,12 @@ namespace GALMEZA.Library
 		private void Timer_Elapsed(object sender, ElapsedEventArgs e)
 		{
 			bool retCheckingTime = true;
-			int m;
 			DateTime now = e == null ? DateTime.Now : e.SignalTime;
 
 			DateTime wakeUpTime;
-			foreach (int v in m_TimePlan)
+			foreach (int minute in m_TimePlan)
 			{
-				m = v;
-
-				wakeUpTime = now.Date.AddHours(now.Hour).AddMinutes(m);
+				wakeUpTime = now.Date.AddHours(now.Hour).AddMinutes(minute);
 
 				if (m_LastTime <= wakeUpTime && now >= wakeUpTime)
 				{

@@ -11,9 +11,9 @@ namespace GALMEZA.Library
     {
         public static ConsoleColorSet GetByConsole()
         {
-            ConsoleColorSet consoleColorStack = new ConsoleColorSet();
-            consoleColorStack.SetByConsole();
-            return consoleColorStack;
+            ConsoleColorSet consoleColorSet = new ConsoleColorSet();
+            consoleColorSet.SetByConsole();
+            return consoleColorSet;
         }
 
         public ConsoleColorSet()

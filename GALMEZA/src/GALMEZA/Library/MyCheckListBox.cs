@@ -15,8 +15,8 @@ namespace GALMEZA.Library
 		/// </summary>
 		public static void AddCheckedPopupMenu(CheckedListBox checkedListBox)
 		{
-			System.Drawing.Image imgChecked = (MyAssembly.GetAssemblyImage(System.Reflection.Assembly.GetExecutingAssembly(), ".checked_16x16.gif"));
-			System.Drawing.Image imgUnchecked = (MyAssembly.GetAssemblyImage(System.Reflection.Assembly.GetExecutingAssembly(), ".unchecked_16x16.gif"));
+			System.Drawing.Image imgChecked = MyAssembly.GetAssemblyImage(System.Reflection.Assembly.GetExecutingAssembly(), ".checked_16x16.gif");
+			System.Drawing.Image imgUnchecked = MyAssembly.GetAssemblyImage(System.Reflection.Assembly.GetExecutingAssembly(), ".unchecked_16x16.gif");
 
 			ContextMenuStrip popupMenu = new ContextMenuStrip();
 			ToolStripMenuItem butCheckAll = new ToolStripMenuItem("Označit &vše", imgChecked, new EventHandler(butCheckAll_Click), Keys.A | Keys.Control) { Tag = checkedListBox };

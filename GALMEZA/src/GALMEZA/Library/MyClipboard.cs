@@ -25,7 +25,7 @@ namespace GALMEZA.Library
             int startHTML = 120;
             int endHTML = startHTML + text.Length + 70;
             int startFragment = 154;
-            int endFragment = 154 + text.Length;
+            int endFragment = startFragment + text.Length;
 
             string formatted;
             formatted = "Version:0.9" + "\r\n";

@@ -53,14 +53,14 @@ namespace GALMEZA.Library
 		public static Icon MakeIcon(Image image, int size, bool keepAspectRatio)
 		{
 			Bitmap canvas = new Bitmap(size, size);
-			Graphics IC = Graphics.FromImage(canvas);
-			int x, y, z, w;
+			Graphics graphics = Graphics.FromImage(canvas);
+			int x, y, width, height;
 
 			if (!keepAspectRatio || image.Height == image.Width)
 			{
 				// obrazek bude roztahován na celý prostor ikony
 				y = x = 0;
-				z = w = size;
+				width = height = size;
 			}
 			else
 			{
@@ -68,24 +68,24 @@ namespace GALMEZA.Library
 				float aspect = (float)image.Width / (float)image.Height;
 				if (aspect > 1.0f)
 				{
-					z = size;
-					w = (int)(size / aspect);
+					width = size;
+					height = (int)(size / aspect);
 					x = 0;
-					y = (size - w) / 2;
+					y = (size - height) / 2;
 				}
 				else
 				{
-					z = (int)(size * aspect);
-					w = size;
+					width = (int)(size * aspect);
+					height = size;
 					y = 0;
-					x = (size - z) / 2;
+					x = (size - width) / 2;
 				}
 			}
 
-			IC.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-			IC.DrawImage(image, x, y, z, w);
-			IC.Flush();
-			IC.Dispose();
+			graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+			graphics.DrawImage(image, x, y, width, height);
+			graphics.Flush();
+			graphics.Dispose();
 
 			Icon icon = Icon.FromHandle(canvas.GetHicon());
 			canvas.Dispose();

@@ -93,14 +93,14 @@ namespace GALMEZA.Library
         /// </summary>
         public void Save()
         {
-            using (RegistryKey m_SubKey = MyRegistry.UserAppDataRegistry.CreateSubKey(keyRecent))
+            using (RegistryKey subKey = MyRegistry.UserAppDataRegistry.CreateSubKey(keyRecent))
             {
                 // items of an earlier, longer save go first, else Load would read them back
-                foreach (string name in m_SubKey.GetValueNames())
-                    m_SubKey.DeleteValue(name);
+                foreach (string name in subKey.GetValueNames())
+                    subKey.DeleteValue(name);
                 int count = Count;
                 for (int i = 0; i < count; i++)
-                    m_SubKey.SetValue(string.Format(keyItem, i), this[i]);
+                    subKey.SetValue(string.Format(keyItem, i), this[i]);
             }
         }
 
@@ -109,12 +109,12 @@ namespace GALMEZA.Library
         /// </summary>
         public void Load()
         {
-            using (RegistryKey m_SubKey = MyRegistry.UserAppDataRegistry.CreateSubKey(keyRecent))
+            using (RegistryKey subKey = MyRegistry.UserAppDataRegistry.CreateSubKey(keyRecent))
             try
             {
                 for (int i = MaxCount - 1; i >= 0; i--)
                 {
-                    object value = m_SubKey.GetValue(string.Format(keyItem, i));
+                    object value = subKey.GetValue(string.Format(keyItem, i));
                     if (value != null)
                         this.Add((string)value);
                 }
