@@ -17,7 +17,7 @@ namespace C2Extenders
 		/// </summary>
 		/// <param name="dataTable">
 		/// The <see cref="System.Data.DataTable" /> containing the 
-		/// data used to create the C1XlBook.
+		/// data used to create the C1XLBook.
 		/// </param>
 		/// <returns>A C1XLBook with the information from 
 		/// <paramref name="dataTable" /></returns>
@@ -31,7 +31,7 @@ namespace C2Extenders
 		/// </summary>
 		/// <param name="dataTable">
 		/// The <see cref="System.Data.DataTable" /> containing the 
-		/// data used to create the C1XlBook.
+		/// data used to create the C1XLBook.
 		/// </param>
 		/// <param name="exportedColumnList">The list of columns to export.
 		/// If null, all columns are exported.
