@@ -1,6 +1,6 @@
 namespace C2Extenders
 {
-    #region Using directives <br />
+    #region Using directives
     using C1.Win.C1FlexGrid;
     using System;
     using System.Collections.Generic;
@@ -17,27 +17,27 @@ namespace C2Extenders
     /// </summary>
     public static class C1FlxGridExtender
     {
-        #region Public metods <br />
+        #region Public metods
         /// <summary>
         /// 
         /// </summary>
-        public static void SetRowColSafe(this C1FlexGrid flexGrid, int rowIndex, int columnName)
+        public static void SetRowColSafe(this C1FlexGrid flexGrid, int rowIndex, int columnIndex)
         {
             // row
             flexGrid.SetRowSafe(rowIndex);
             // col
-            flexGrid.SetColSafe(columnName);
+            flexGrid.SetColSafe(columnIndex);
         }
 
         /// <summary>
         /// 
         /// </summary>
-        public static void SetRowColSafe(this C1FlexGrid flexGrid, int rowIndex, string colIndex)
+        public static void SetRowColSafe(this C1FlexGrid flexGrid, int rowIndex, string columnName)
         {
             // row
             flexGrid.SetRowSafe(rowIndex);
             // col
-            flexGrid.SetColSafe(colIndex);
+            flexGrid.SetColSafe(columnName);
         }
 
         /// <summary>
@@ -290,14 +290,14 @@ namespace C2Extenders
             {
                 Debug.Assert(row.Visible);
 
-                bool firstColumnOk = true;
+                bool isFirst = true;
                 for (int col = startCol; col <= endCol; col++)
                 {
                     if (flexGrid.Cols[col].Visible)
                     {
-                        if (firstColumnOk)
+                        if (isFirst)
                         {
-                            firstColumnOk = false;
+                            isFirst = false;
                         }
                         else
                         {
@@ -657,11 +657,11 @@ namespace C2Extenders
         /// </summary>
         public static bool SearchEngine(this C1FlexGrid flexGrid, string text, bool start, bool exact)
         {
-            var beginCol = flexGrid.Cols.Fixed;
+            var startCol = flexGrid.Cols.Fixed;
             var endCol = flexGrid.Cols.Count - 1;
-            var startCol = start ? flexGrid.Cols.Fixed : flexGrid.Col + 1;
+            var beginCol = start ? flexGrid.Cols.Fixed : flexGrid.Col + 1;
 
-            return flexGrid.SearchEngine(text, start, startCol, beginCol, endCol, exact);
+            return flexGrid.SearchEngine(text, start, beginCol, startCol, endCol, exact);
         }
 
         /// <summary>
@@ -727,15 +727,15 @@ namespace C2Extenders
                         continue;
                     }
 
-                    string text2 = flexGrid.GetDataDisplay(row, col).ToUpper();
+                    string cellText = flexGrid.GetDataDisplay(row, col).ToUpper();
 
                     if (exact)
                     {
-                        found = text2.Trim() == currText; 
+                        found = cellText.Trim() == currText; 
                     }
                     else
                     {
-                        found = (text2.IndexOf(currText) >= 0);
+                        found = (cellText.IndexOf(currText) >= 0);
                     }
 
                     if (found)
@@ -785,18 +785,18 @@ namespace C2Extenders
         /// </summary>
         public static List<Row> GetSelectedRows(this C1FlexGrid flexGrid, bool takeOnTheFilter)
         {
-            bool isCoder;
+            bool useSelectedFlag;
 
-            var resulList = new List<Row>();
+            var resultList = new List<Row>();
 
             switch (flexGrid.SelectionMode)
             {
                 case SelectionModeEnum.Column:
                 case SelectionModeEnum.ColumnRange:
-                    return resulList;
+                    return resultList;
 
                 case SelectionModeEnum.ListBox:
-                    isCoder = true;
+                    useSelectedFlag = true;
                     break;
 
                 case SelectionModeEnum.Default:
@@ -804,15 +804,15 @@ namespace C2Extenders
                 case SelectionModeEnum.CellRange:
                 case SelectionModeEnum.Row:
                 case SelectionModeEnum.RowRange:
-                    isCoder = false;
+                    useSelectedFlag = false;
                     break;
 
                 default:
-                    isCoder = true;
+                    useSelectedFlag = true;
                     break;
             }
 
-            if (isCoder)
+            if (useSelectedFlag)
             {
                 foreach (Row row in flexGrid.Rows)
                 {
@@ -820,7 +820,7 @@ namespace C2Extenders
                     {
                         if (row.Visible || !takeOnTheFilter)
                         {
-                            resulList.Add(row);
+                            resultList.Add(row);
                         }
                     }
                 }
@@ -839,13 +839,13 @@ namespace C2Extenders
 
                         if (row.Visible || !takeOnTheFilter)
                         {
-                            resulList.Add(row);
+                            resultList.Add(row);
                         }
                     }
                 }
             }
 
-            return resulList;
+            return resultList;
         }
 
         /// <summary>
@@ -1116,7 +1116,7 @@ namespace C2Extenders
         }
         #endregion
 
-        #region Private metods <br />
+        #region Private metods
         /// <summary>
         /// 
         /// </summary>
@@ -1146,8 +1146,7 @@ namespace C2Extenders
             {
                 return;
             }
-            var newFont = new Font(originalFont.FontFamily, size, originalFont.Style, originalFont.Unit, originalFont.GdiCharSet, originalFont.GdiVerticalFont);
-            style.Font = newFont;
+            style.Font = new Font(originalFont.FontFamily, size, originalFont.Style, originalFont.Unit, originalFont.GdiCharSet, originalFont.GdiVerticalFont);
         }
         #endregion
 

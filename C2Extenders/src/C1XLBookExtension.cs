@@ -25,7 +25,7 @@ namespace C2Extenders {
             {
                 return false;
             }
-            value = (double?)d;
+            value = d;
             return true;
         }
 
@@ -43,7 +43,7 @@ namespace C2Extenders {
             if (!decimal.TryParse(string.Format("{0}", cell.Value), numberStyles, CultureInfo.CurrentCulture, out d)) {
                 return false;
             }
-            value = (decimal?)d;
+            value = d;
             return true;
         }
 
@@ -61,7 +61,7 @@ namespace C2Extenders {
             if (!int.TryParse(string.Format("{0}", cell.Value), numberStyles, CultureInfo.CurrentCulture, out d)) {
                 return false;
             }
-            value = (int?)d;
+            value = d;
             return true;
         }
 
@@ -93,7 +93,7 @@ namespace C2Extenders {
             }
             try {
                 if (cell.Value.GetType() != typeof(DateTime)) { return false; }
-                value = (DateTime?)(DateTime)cell.Value;
+                value = (DateTime)cell.Value;
                 return true;
             } catch (Exception) {
                 return false;
@@ -163,7 +163,7 @@ namespace C2Extenders {
                 string value = string.Empty;
                 if (!(sheet.TryGetValue(columnIndex, rowIndex, ref value))) { continue; }
                 if(columnName.Equals(value, StringComparison.CurrentCultureIgnoreCase)){
-                    return (int?)columnIndex;
+                    return columnIndex;
                 }                
             }
             return null;
