@@ -21,4 +21,4 @@ if [ -z "${DISPLAY:-}" ]; then
 	export DISPLAY=:99
 	echo "No display: GAG runs on Xvfb :99"
 fi
-exec mono 004_GAG/bin/Debug/GAG.exe "/uid:$user" "/pwd:$user" "/con:$con" "$@"
+exec mono GAG/bin/Debug/GAG.exe "/uid:$user" "/pwd:$user" "/con:$con" "$@"

@@ -17,8 +17,8 @@ namespace GAG.Tests
 	[Collection("app")]
 	public class UpdateTests
 	{
-		// GAG.exe's build beside this one: tests/GAG.Tests/bin/Debug -> 004_GAG/bin/Debug
-		static readonly string Build = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../004_GAG/bin/Debug"));
+		// GAG.exe's build beside this one: tests/GAG.Tests/bin/Debug -> GAG/bin/Debug
+		static readonly string Build = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../GAG/bin/Debug"));
 
 		[Theory]
 		[InlineData("/ProcessId")]
