@@ -189,7 +189,7 @@ namespace GAG
 
 		private void LoadOther(XmlDocument document)
 		{
-			var node = (XmlElement) document.DocumentElement[KeyOther];
+			var node = document.DocumentElement[KeyOther];
 			if (node == null)
 				return;
 
@@ -276,9 +276,9 @@ namespace GAG
 			return result;
 		}
 
-		internal GAGLibrary.GAGUserContextFunctionality GetRunUcf(int applicationId)
+		internal GAGLibrary.GAGUserContextFunctionality GetRunUcf(int functionalityId)
 		{
-			return UserContextFunctionalityList.GetFor(GetGAGDbContext()).FirstOrDefault(it => it.GAGFunctionality.Id == applicationId);
+			return UserContextFunctionalityList.GetFor(GetGAGDbContext()).FirstOrDefault(it => it.GAGFunctionality.Id == functionalityId);
 		}
 
 		public void AlignTemporary()

@@ -75,14 +75,14 @@ namespace GAG
 			if (e.Modifiers != Keys.Alt)
 				return;
 
-			var s = e.KeyCode.ToString();
+			var keyName = e.KeyCode.ToString();
 			char? key = null;
 
-			if (s.Length == 1)
-				key = s[0];
+			if (keyName.Length == 1)
+				key = keyName[0];
 
-			else if (s.StartsWith("NumPad") || (s.Length == 2 && s[0] == 'D')) // "D1", "NumPad1"
-				key = s[s.Length - 1];
+			else if (keyName.StartsWith("NumPad") || (keyName.Length == 2 && keyName[0] == 'D')) // "D1", "NumPad1"
+				key = keyName[keyName.Length - 1];
 
 			if (key == null)
 				TextBox.Focus();

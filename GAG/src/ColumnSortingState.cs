@@ -38,7 +38,7 @@ namespace GAG
 
 		public void Load(XmlNode sourceNode)
 		{
-			var node = (XmlElement) sourceNode[GetType().Name];
+			var node = sourceNode[GetType().Name];
 
 			if (node == null)
 				return;

@@ -170,8 +170,7 @@ namespace GAG
 
 		private ListViewGroup GetGroup(GAGDbContext dbContext)
 		{
-			var group = lisApps.Groups[dbContext.Name];
-			return group ?? lisApps.Groups.Add(dbContext.Name, dbContext.Name);
+			return lisApps.Groups[dbContext.Name] ?? lisApps.Groups.Add(dbContext.Name, dbContext.Name);
 		}
 
 		private void ShowSignals()
@@ -339,10 +338,7 @@ namespace GAG
 		{
 			butAddToFolder.DropDownItems.Clear();
 			foreach (var userFolder in _Application.UserFolderList)
-			{
-				var folder = userFolder;
-				butAddToFolder.DropDownItems.Add(folder.Name, null, (s, a) => AddToFolder(folder));
-			}
+				butAddToFolder.DropDownItems.Add(userFolder.Name, null, (s, a) => AddToFolder(userFolder));
 		}
 
 		private void AddToFolder(UserFolder folder)

@@ -97,12 +97,12 @@ namespace GAG
 
         private void EnableOk()
         {
-            bool b = true;
+            bool isValid = true;
 
             if (string.IsNullOrEmpty(texSubject.Text.Trim()))
             {
                 errorProvider1.SetError(labSubject, "Předmět novinky je povinný.");
-                b = false;
+                isValid = false;
             }
             else
             {
@@ -112,7 +112,7 @@ namespace GAG
             if (string.IsNullOrEmpty(texMessage.Text.Trim()))
             {
                 errorProvider1.SetError(labMessage, "Zpráva novinky je povinná.");
-                b = false;
+                isValid = false;
             }
             else
             {
@@ -130,14 +130,14 @@ namespace GAG
                     errorProvider1.SetError(labGroup, "Skupina novinky je povinná. " + 
                                             "Aby seznam obsahoval alespoň jednu skupinu, musite ji zvolit v dialogu Nastavení.");
                 }
-                b = false;
+                isValid = false;
             }
             else
             {
                 errorProvider1.SetError(labGroup, null);
             }
 
-            butOk.Enabled = b;
+            butOk.Enabled = isValid;
         }
 
         private GAGNewsGroup GetCurrentNewsGroup()

@@ -300,9 +300,9 @@ namespace GAG
 				// Cuts the grid back to its fixed header rows, dropping every data row.
 				lisItems.Rows.Count = lisItems.Rows.Fixed;
 
-				foreach (System.Data.DataRow i in _Application.NewsGroupList.SubscribeList.LoadNewsListForListing().Rows)
+				foreach (System.Data.DataRow dataRow in _Application.NewsGroupList.SubscribeList.LoadNewsListForListing().Rows)
 				{
-					AddItemInNewsList(i);
+					AddItemInNewsList(dataRow);
 				}
 				// The handler ignores its arguments, so nulls are passed just to reset the buttons
 				// for the new current row.
