@@ -18,7 +18,7 @@ namespace GALMEZA.GAG.GAGLibrary
             _DbModel = dbModel;
         }
 
-        internal GAGFunctionality(GAGFunctionality patterns) : this(patterns.Id, patterns.Name, patterns.Description, patterns.DbModel)
+        internal GAGFunctionality(GAGFunctionality pattern) : this(pattern.Id, pattern.Name, pattern.Description, pattern.DbModel)
         { }
 
 
@@ -65,7 +65,7 @@ namespace GALMEZA.GAG.GAGLibrary
             : base(id, name, description, dbModel)
         { }
 
-        internal GAGRunFunctionality(GAGFunctionality patterns) : base(patterns)
+        internal GAGRunFunctionality(GAGFunctionality pattern) : base(pattern)
         { }
 
     }
