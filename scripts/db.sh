@@ -27,7 +27,7 @@ start)
 		as_pg "$BIN/pg_ctl" -D "$DIR" -l "$DIR/server.log" -w -o "-h 127.0.0.1 -p $PORT -k $DIR" start >/dev/null
 	if [ -z "$(psql_pg -tAc "SELECT 1 FROM pg_database WHERE datname = 'gag'")" ]; then
 		psql_pg -c "CREATE DATABASE gag"
-		psql_pg -d gag < 006_GALMEZAGAGGAGLibrary/sql/schema.sql
+		psql_pg -d gag < GAGLibrary/sql/schema.sql
 		psql_pg -d gag <<'SQL'
 CREATE ROLE gag_users NOLOGIN;
 GRANT SELECT, INSERT, UPDATE, DELETE ON ALL TABLES IN SCHEMA public TO gag_users;
