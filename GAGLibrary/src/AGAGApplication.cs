@@ -174,9 +174,7 @@ namespace GALMEZA.GAG.GAGLibrary
         {
             get
             {
-                string version = Assembly.GetEntryAssembly().GetName().Version.ToString();
-
-                return Title + ", ver." + version;
+                return Title + ", ver." + Assembly.GetEntryAssembly().GetName().Version.ToString();
             }
         }
 
@@ -185,7 +183,7 @@ namespace GALMEZA.GAG.GAGLibrary
             get
             {
                 Assembly assembly = Assembly.GetEntryAssembly();
-                if (assembly == (Assembly)null)
+                if (assembly == null)
                 {
                     return string.Empty;
                 }
@@ -614,7 +612,7 @@ namespace GALMEZA.GAG.GAGLibrary
         /// </summary>
         public static DateTime VersionDate(this Version version)
         {
-            return new DateTime(2000, 1, 1).Add(new TimeSpan(10000000L * 24 * 3600 * version.Build + 10000000L * 2 * version.Revision));
+            return new DateTime(2000, 1, 1).Add(new TimeSpan(TimeSpan.TicksPerDay * version.Build + TimeSpan.TicksPerSecond * 2 * version.Revision));
         }
 
         public static Version Version(this DateTime dateTime, int major = 1, int minor = 0)

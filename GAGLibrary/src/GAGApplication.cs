@@ -183,8 +183,7 @@ namespace GALMEZA.GAG.GAGLibrary
                     com.Parameters.AddWithValue("icon", DBNull.Value);
                 else
                 {
-                    byte[] icon = ImageToByteArray(Icon);
-                    com.Parameters.AddWithValue("icon", icon);
+                    com.Parameters.AddWithValue("icon", IconToByteArray(Icon));
                 }
 
                 com.Parameters.AddWithValue("enter_point", EnterPoint);
@@ -326,7 +325,7 @@ namespace GALMEZA.GAG.GAGLibrary
             return icon;
         }
 
-        private byte[] ImageToByteArray(Icon icon)
+        private byte[] IconToByteArray(Icon icon)
         {
             if (icon == null)
                 return null;

@@ -33,10 +33,10 @@ namespace GALMEZA.GAG.GAGLibrary
 
     public class GAGAssemblyExplorer : MarshalByRefObject
     {
-        internal GAGAssemblyInfo GetAssemblyInfo(string assemlyFile)
+        internal GAGAssemblyInfo GetAssemblyInfo(string assemblyFile)
         {
-            Assembly assembly = Assembly.LoadFrom(assemlyFile);
-            GAGAssemblyInfo assemblyInfo = new GAGAssemblyInfo(assemlyFile);
+            Assembly assembly = Assembly.LoadFrom(assemblyFile);
+            GAGAssemblyInfo assemblyInfo = new GAGAssemblyInfo(assemblyFile);
             assemblyInfo.Version = assembly.GetName().Version;
 
             assemblyInfo.Icon = GetAssemblyIcon(assembly, ".App.ico");

@@ -99,10 +99,10 @@ namespace GALMEZA.GAG.GAGLibrary
         /// <param name="ids">Skupiny, které se mají odebírat.</param>
         public void Subscribe(string ids) {
             System.Collections.Generic.List<int> idsList = new List<int>();
-            foreach (string r in ids.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries)) {
-                int iParsedI;
-                if (int.TryParse(r, out iParsedI)) {
-                    idsList.Add(iParsedI);
+            foreach (string idText in ids.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries)) {
+                int parsedId;
+                if (int.TryParse(idText, out parsedId)) {
+                    idsList.Add(parsedId);
                 }
             }
             Subscribe(idsList);

@@ -24,7 +24,7 @@ namespace GALMEZA.GAG.GAGLibrary {
         /// </summary>
         /// <param name="dataTable">Tabulka dat.</param>
         private void LoadFrom(System.Data.DataTable dataTable) {
-            foreach (System.Data.DataRow row in dataTable.Rows.Cast<System.Data.DataRow>()) {
+            foreach (System.Data.DataRow row in dataTable.Rows) {
                 GAGErrors item = new GAGErrors();
                 item.SetByDataRow(row);
                 item.Id = System.Convert.ToInt32(row["id"]);

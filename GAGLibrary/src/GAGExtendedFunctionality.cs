@@ -9,40 +9,40 @@ namespace GALMEZA.GAG.GAGLibrary
     {
         public static GAGExtendedFunctionality ObjectFactory(int id)
         {
-            GAGExtendedFunctionality obj;
+            GAGExtendedFunctionality functionality;
             DataRow row = GAGPersistor.Persistor.LoadObject(StorageName, id, "*");
 
             if (row == null || row["id_application"] == DBNull.Value)
             {
-                obj = new GAGExtendedFunctionality();
+                functionality = new GAGExtendedFunctionality();
             }
             else
             {
-                obj = new GAGExtendedRunFunctionality();
+                functionality = new GAGExtendedRunFunctionality();
             }
 
             if (row != null)
-                obj.SetByDataRow(row, string.Empty, string.Empty);
+                functionality.SetByDataRow(row, string.Empty, string.Empty);
 
-            return obj;
+            return functionality;
         }
 
-        public static GAGExtendedFunctionality ObjectFactory(DataRow row, string appColumnPrefix, string funColumnPrefix)
+        public static GAGExtendedFunctionality ObjectFactory(DataRow row, string funColumnPrefix, string appColumnPrefix)
         {
-            GAGExtendedFunctionality obj;
+            GAGExtendedFunctionality functionality;
 
-            if (row[appColumnPrefix + "id_application"] == DBNull.Value)
+            if (row[funColumnPrefix + "id_application"] == DBNull.Value)
             {
-                obj = new GAGExtendedFunctionality();
+                functionality = new GAGExtendedFunctionality();
             }
             else
             {
-                obj = new GAGExtendedRunFunctionality();
+                functionality = new GAGExtendedRunFunctionality();
             }
 
-            obj.SetByDataRow(row, appColumnPrefix, funColumnPrefix);
+            functionality.SetByDataRow(row, funColumnPrefix, appColumnPrefix);
 
-            return obj;
+            return functionality;
         }
 
         private bool _IsNew = true;
@@ -104,14 +104,14 @@ namespace GALMEZA.GAG.GAGLibrary
 
         public override bool Equals(object obj)
         {
-            GAGExtendedFunctionality f = obj as GAGExtendedFunctionality;
-            if (f == null) return false;
+            GAGExtendedFunctionality other = obj as GAGExtendedFunctionality;
+            if (other == null) return false;
             return
-                Id == f.Id
-                && Name == f.Name
-                && Description == f.Description
-                && DbModel == f.DbModel
-                && IsRun == f.IsRun;
+                Id == other.Id
+                && Name == other.Name
+                && Description == other.Description
+                && DbModel == other.DbModel
+                && IsRun == other.IsRun;
         }
 
         public override int GetHashCode()
@@ -141,13 +141,13 @@ namespace GALMEZA.GAG.GAGLibrary
                 throw new NullReferenceException(string.Format("Objekt s tímto identifikátorem neexistuje.", id));
         }
 
-        public virtual void SetByDataRow(DataRow row, string appColumnPrefix, string funColumnPrefix)
+        public virtual void SetByDataRow(DataRow row, string funColumnPrefix, string appColumnPrefix)
         {
-            _Id = Convert.ToInt32(row[appColumnPrefix + "id"]);
-            _Name = Convert.ToString(row[appColumnPrefix + "name"]);
-            _Description = Convert.ToString(row[appColumnPrefix + "description"]);
-            _DbModel = Convert.ToString(row[appColumnPrefix + "db_model"]);
-            IsRun = row[appColumnPrefix + "id_application"] != DBNull.Value;
+            _Id = Convert.ToInt32(row[funColumnPrefix + "id"]);
+            _Name = Convert.ToString(row[funColumnPrefix + "name"]);
+            _Description = Convert.ToString(row[funColumnPrefix + "description"]);
+            _DbModel = Convert.ToString(row[funColumnPrefix + "db_model"]);
+            IsRun = row[funColumnPrefix + "id_application"] != DBNull.Value;
         }
 
         public void SetBy(GAGExtendedFunctionality item)
@@ -208,9 +208,9 @@ namespace GALMEZA.GAG.GAGLibrary
 
         public static int GetMaxId()
         {
-            object obj = GAGPersistor.Persistor.GetSingleResult("SELECT max(id) FROM " + StorageName);
+            object maxId = GAGPersistor.Persistor.GetSingleResult("SELECT max(id) FROM " + StorageName);
 
-            return obj == DBNull.Value ? 0 : Convert.ToInt32(obj);
+            return maxId == DBNull.Value ? 0 : Convert.ToInt32(maxId);
         }
     }
 
@@ -231,11 +231,11 @@ namespace GALMEZA.GAG.GAGLibrary
             : this(item.Id, item.Name, item.Description, item.DbModel)
         { }
 
-        public GAGExtendedRunFunctionality(int id, string name, string description, GAGApplication gAGApplication, string dbModel)
+        public GAGExtendedRunFunctionality(int id, string name, string description, GAGApplication application, string dbModel)
             : base(id, name, description, dbModel)
         {
             IsRun = true;
-            _GAGApplication = gAGApplication;
+            _GAGApplication = application;
         }
 
         public override void SetByDataRow(DataRow row, string funColumnPrefix, string appColumnPrefix)

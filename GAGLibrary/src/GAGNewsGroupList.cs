@@ -104,10 +104,10 @@ namespace GALMEZA.GAG.GAGLibrary {
         /// <param name="ids">Skupiny, které se mají odebírat.</param>
         public void Subscribe(string ids) {
             System.Collections.Generic.List<int> idsList = new System.Collections.Generic.List<int>();
-            foreach (string r in ids.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries)) {
-                int iParsedI;
-                if (int.TryParse(r, out iParsedI)) {
-                    idsList.Add(iParsedI);
+            foreach (string idText in ids.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries)) {
+                int parsedId;
+                if (int.TryParse(idText, out parsedId)) {
+                    idsList.Add(parsedId);
                 }
             }
             Subscribe(idsList);
@@ -154,8 +154,7 @@ namespace GALMEZA.GAG.GAGLibrary {
         /// <returns>Vrací kolekci novinek pro zobrazení v seznamu.</returns>
         public System.Data.DataTable LoadNewsListForListing()
         {
-            GAGNewsList newsList = new GAGNewsList();
-            return newsList.LoadForListing(this);
+            return new GAGNewsList().LoadForListing(this);
         }
 
         // --------------------------------------------------------------------------------

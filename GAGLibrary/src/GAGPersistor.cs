@@ -209,8 +209,8 @@ namespace GALMEZA.GAG.GAGLibrary
 			System.Data.DataTable dataTable = new System.Data.DataTable();
 
 			using (OracleCommand cmd = new OracleCommand(cmdText, Persistor.Connection)) {
-				using (OracleDataAdapter d = new OracleDataAdapter(cmd)) {
-					d.Fill(dataTable);
+				using (OracleDataAdapter adapter = new OracleDataAdapter(cmd)) {
+					adapter.Fill(dataTable);
 					if (!string.IsNullOrEmpty(primaryKey)) {
 						dataTable.PrimaryKey = new System.Data.DataColumn[] { dataTable.Columns[primaryKey] };
 					}

@@ -96,12 +96,12 @@ namespace GALMEZA.GAG.GAGLibrary
 		/// <summary>
 		/// Get new release by informations about release.
 		/// </summary>
-		/// <param name="gAGReleaseInfo"></param>
-		public GAGRelease(GAGReleaseInfo gAGReleaseInfo)
+		/// <param name="releaseInfo"></param>
+		public GAGRelease(GAGReleaseInfo releaseInfo)
 		{
             _Application = null;
-			_Version = gAGReleaseInfo.Version;
-            _GAGDbCompatibility = gAGReleaseInfo.GAGDbCompatibility;
+			_Version = releaseInfo.Version;
+            _GAGDbCompatibility = releaseInfo.GAGDbCompatibility;
 		}
 
                         
@@ -365,7 +365,7 @@ namespace GALMEZA.GAG.GAGLibrary
 		/// </summary>
 		public string Run()
 		{
-            return Run((string)null);
+            return Run(null);
 		}
 
         /// <summary>
@@ -378,7 +378,7 @@ namespace GALMEZA.GAG.GAGLibrary
         /// <param name="extra"></param>
         public string Run(string userId, string password, string connectionString, int ucfId, string extra)
         {
-            return Run(String.Format(ArgumentMask, new Object[] { userId, password, ucfId, connectionString, extra }));
+            return Run(String.Format(ArgumentMask, userId, password, ucfId, connectionString, extra));
         }
 
 		/// <summary>
@@ -391,9 +391,9 @@ namespace GALMEZA.GAG.GAGLibrary
 			cmd.CommandText = string.Format("SELECT release_pack FROM {0} WHERE id=:id", StorageName);
 			cmd.Parameters.AddWithValue(":id", Id);
 			try {
-				object obj = cmd.ExecuteScalar();
-				if (obj != null && obj != System.DBNull.Value) {
-					C1ZipFile MyZip = new C1ZipFile(new MemoryStream(obj as byte[]) { Position = 0 });
+				object releasePack = cmd.ExecuteScalar();
+				if (releasePack != null && releasePack != System.DBNull.Value) {
+					C1ZipFile MyZip = new C1ZipFile(new MemoryStream(releasePack as byte[]) { Position = 0 });
 					try {
 						CheckEntryPaths(MyZip, path);
 						MyZip.Entries.ExtractFolder(path);
@@ -415,9 +415,9 @@ namespace GALMEZA.GAG.GAGLibrary
 			cmd.CommandText = string.Format("SELECT release_pack FROM {0} WHERE id=:id", StorageName);
 			cmd.Parameters.AddWithValue(":id", Id);
 			try {
-				object obj = cmd.ExecuteScalar();
-				if (obj != null && obj != System.DBNull.Value) {
-					System.IO.File.WriteAllBytes(fileName, obj as byte[]);
+				object releasePack = cmd.ExecuteScalar();
+				if (releasePack != null && releasePack != System.DBNull.Value) {
+					System.IO.File.WriteAllBytes(fileName, releasePack as byte[]);
 			
 					
 				}
@@ -453,7 +453,7 @@ namespace GALMEZA.GAG.GAGLibrary
         /// <returns></returns>
         public string GetCommandLineArgs(string userId, string password, string connectionString, int ucfId, string extra)
         {
-            return string.Format(ArgumentMask, new Object[] { userId, password, ucfId, connectionString, extra }).Replace("\r\n", " ");
+            return string.Format(ArgumentMask, userId, password, ucfId, connectionString, extra).Replace("\r\n", " ");
         }
 
         public static bool IsVistaOrHigher()

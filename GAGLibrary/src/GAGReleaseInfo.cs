@@ -114,12 +114,12 @@ namespace GALMEZA.GAG.GAGLibrary
 		{
 			Icon result = null;
 			if (icon != null) {
-			var saveIcon = new MemoryStream();
-			icon.Save(saveIcon);
-			saveIcon.Position = 0;
-			result = new Icon(saveIcon);
-			saveIcon.Close();
-			saveIcon.Dispose();
+			var iconStream = new MemoryStream();
+			icon.Save(iconStream);
+			iconStream.Position = 0;
+			result = new Icon(iconStream);
+			iconStream.Close();
+			iconStream.Dispose();
 			}
 			return result;
         }

@@ -15,14 +15,14 @@ namespace GALMEZA.GAG.GAGLibrary
         {
         }
 
-        public GAGReleaseInfoList(String path, GAGApplication gAGApplication) : base()
+        public GAGReleaseInfoList(String path, GAGApplication application) : base()
         {
             foreach (String s in Directory.GetFiles(path, "*.exe"))
             {
                 if (!s.EndsWith(".vshost.exe", StringComparison.CurrentCultureIgnoreCase))
                 {
                     GAGReleaseInfo rInfo = GAGReleaseInfo.LoadFromEXEFile(s);
-                    if (rInfo.Guid == Guid.Empty || rInfo.Guid == gAGApplication.Guid)
+                    if (rInfo.Guid == Guid.Empty || rInfo.Guid == application.Guid)
                     {
                         Add(rInfo);
                     }
@@ -32,10 +32,10 @@ namespace GALMEZA.GAG.GAGLibrary
 
         public GAGReleaseInfoList(String path) : base()
         {
-            String imageFile = Path.Combine(path, "gag.inf");
-            if (File.Exists(imageFile))
+            String gagInfFile = Path.Combine(path, "gag.inf");
+            if (File.Exists(gagInfFile))
             {
-                AddFileByGagInf(imageFile);
+                AddFileByGagInf(gagInfFile);
             }
             else
             {

@@ -95,11 +95,11 @@ namespace GALMEZA.GAG.GAGLibrary
 		// Administrator's utilities
 		public static ReleaseStatistic GetStatistic()
 		{
-			DataTable table2= GAGPersistor.Persistor.SimpleLoadTable("gag_release", "min( count(*))" +
+			DataTable countRangeTable= GAGPersistor.Persistor.SimpleLoadTable("gag_release", "min( count(*))" +
 				" as min, max( count(*)) as max", null, "id_application", null, false, null);
-			DataTable table3= GAGPersistor.Persistor.SimpleLoadTable("gag_release", "count(*)" +
+			DataTable totalsTable= GAGPersistor.Persistor.SimpleLoadTable("gag_release", "count(*)" +
 				" as count, sum(length(release_pack)) as totalsize", null, null, null, false, null);
-			return new ReleaseStatistic(table2, table3);
+			return new ReleaseStatistic(countRangeTable, totalsTable);
 		}
 
 		/// <summary>
@@ -112,22 +112,22 @@ namespace GALMEZA.GAG.GAGLibrary
 			public readonly int Count;
 			public readonly long Size;
 
-			internal ReleaseStatistic(DataTable dataTable1, DataTable dataTable2)
+			internal ReleaseStatistic(DataTable countRangeTable, DataTable totalsTable)
 			{
 				DataRow row;
-				if (dataTable1.Rows.Count == 0) {
+				if (countRangeTable.Rows.Count == 0) {
 					Min= 0;
 					Max= 0;	
 				} else {
-					row=dataTable1.Rows[0];
+					row=countRangeTable.Rows[0];
 					Min= row["min"] == DBNull.Value ? 0 : Convert.ToInt32(row["min"]);
 					Max= row["max"] == DBNull.Value ? 0 : Convert.ToInt32(row["max"]);					
 				}
-				if (dataTable2.Rows.Count == 0) {
+				if (totalsTable.Rows.Count == 0) {
 					Count= 0;
 					Size= 0;	
 				} else {
-					row=dataTable2.Rows[0];
+					row=totalsTable.Rows[0];
 					Count= Convert.ToInt32(row["count"]);
 					Size= row["totalsize"] == DBNull.Value ? 0 : Convert.ToInt64(row["totalsize"]);					
 				}

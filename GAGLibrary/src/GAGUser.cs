@@ -51,7 +51,7 @@ namespace GALMEZA.GAG.GAGLibrary
 					dataAdapter.Fill(table);
 
 					if (table.Rows.Count != 1)
-						throw new RowNotInTableException($"Uvedenému identifikátoru neodpovídá ve zdrojové tabulce žádný záznam.");
+						throw new RowNotInTableException("Uvedenému identifikátoru neodpovídá ve zdrojové tabulce žádný záznam.");
 
 					SetByDataRow(table.Rows[0]);
 				}
@@ -129,7 +129,7 @@ namespace GALMEZA.GAG.GAGLibrary
 					dataAdapter.Fill(table);
 
 					if (table.Rows.Count != 1)
-						throw new RowNotInTableException($"Uvedenému identifikátoru neodpovídá ve zdrojové tabulce žádný záznam.");
+						throw new RowNotInTableException("Uvedenému identifikátoru neodpovídá ve zdrojové tabulce žádný záznam.");
 
 					SetByDataRow(table.Rows[0]);
 				}

@@ -13,29 +13,21 @@ namespace GALMEZA.GAG.GAGLibrary
 
 		public void LoadFor(GAGUser user)
 		{
-			GAGPersistor persistor;
-			persistor = GAGPersistor.Persistor;
+			string tables = "gag_user_context_functionality ucf, gag_db_context dbc, gag_functionality fun, gag_application app";
 
-
-			string tables;
-			tables = "gag_user_context_functionality ucf, gag_db_context dbc, gag_functionality fun, gag_application app";
-
-			string columns;
-			columns =
+			string columns =
 				"ucf.ID AS ID, " +
 				"dbc.ID AS dbc_ID, dbc.NAME AS dbc_NAME, dbc.SCHEMA AS dbc_SCHEMA, dbc.TABLE_PREFIX AS dbc_TABLE_PREFIX, dbc.DB_MODEL AS dbc_DB_MODEL, dbc.DB_VERSION AS dbc_DB_VERSION, dbc.DB_ROLE_NAME AS dbc_DB_ROLE_NAME, " +
 				"fun.ID as fun_ID, fun.ID_APPLICATION AS fun_ID_APPLICATION, fun.NAME AS fun_NAME, fun.DESCRIPTION AS fun_DESCRIPTION, fun.DB_MODEL AS fun_DB_MODEL, " +
 				"app.ID AS app_ID, app.NAME AS app_NAME, app.DESCRIPTION AS app_DESCRIPTION, app.ICON AS app_ICON, app.ENTER_POINT AS app_ENTER_POINT, app.PATH AS app_PATH, app.GUID AS app_GUID";
 
-			string where;
-			where =
+			string where =
 				"ucf.id_user=" + user.Id +
 				"AND ucf.id_db_context = dbc.id " +
 				"AND ucf.id_functionality = fun.id " +
 				"AND fun.id_application = app.id(+)";
 
-			DataTable data;
-			data = persistor.SimpleLoadTable(tables, columns, where, null, "id_functionality", false, "id");
+			DataTable data = GAGPersistor.Persistor.SimpleLoadTable(tables, columns, where, null, "id_functionality", false, "id");
 
 			foreach (DataRow row in data.Rows)
 			{
@@ -52,12 +44,12 @@ namespace GALMEZA.GAG.GAGLibrary
 		}
 		#endregion
 
-		public List<GAGUserContextFunctionality> GetFor(GAGDbContext gAGDbContext)
+		public List<GAGUserContextFunctionality> GetFor(GAGDbContext dbContext)
 		{
 			List<GAGUserContextFunctionality> result = new List<GAGUserContextFunctionality>(100);
 
 			foreach (GAGUserContextFunctionality item in this)
-				if (item.GAGDbContext == gAGDbContext && item.GAGFunctionality.DbModel == gAGDbContext.GAGDbCompatibility.DbModelRequired)
+				if (item.GAGDbContext == dbContext && item.GAGFunctionality.DbModel == dbContext.GAGDbCompatibility.DbModelRequired)
 					result.Add(item);
 
 			return result;

@@ -102,15 +102,15 @@ namespace GALMEZA.GAG.GAGLibrary
 
 			aValue = Encoding.Unicode.GetBytes(publicString);
 
-			byte[] hashvalu;
+			byte[] hashValue;
 			string hexResult = string.Empty;
 
 			System.Security.Cryptography.SHA1CryptoServiceProvider provider = new System.Security.Cryptography.SHA1CryptoServiceProvider();
-			hashvalu = provider.ComputeHash(aValue);
+			hashValue = provider.ComputeHash(aValue);
 
-			for (int i = 0; i < hashvalu.Length; i++)
+			for (int i = 0; i < hashValue.Length; i++)
 			{
-				hexResult += string.Format("{0:X2}", hashvalu[i]);
+				hexResult += string.Format("{0:X2}", hashValue[i]);
 			}
 
 			return hexResult;

@@ -91,19 +91,19 @@ namespace Devart.Data.Oracle
             }
 
             int addressIndex0 = startIndex + name.Length + 2;
-            int n = 1;
+            int depth = 1;
             for (int index = addressIndex0; index < text.Length; ++index)
             {
                 if (text[index] == '(')
                 {
-                    ++n;
+                    ++depth;
                 }
                 else if (text[index] == ')')
                 {
-                    --n;
+                    --depth;
                 }
 
-                if (n == 0)
+                if (depth == 0)
                 {
                     int length = index - addressIndex0;
                     result.Add(text.Substring(addressIndex0, length));
