@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GALMEZA.GAG.GAGLibrary.Tests
 {
-	// PLAN.md job 21: AGAGApplication, the program's side of the library (this test program is its entry assembly).
+	// AGAGApplication, the program's side of the library (this test program is its entry assembly).
 	[Collection("db")]
 	public class AGAGApplicationTests
 	{

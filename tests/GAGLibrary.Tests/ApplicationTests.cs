@@ -9,7 +9,7 @@ using Xunit;
 
 namespace GALMEZA.GAG.GAGLibrary.Tests
 {
-	// PLAN.md jobs 15 and 16: applications and their releases, with packs, in the database.
+	// Applications and their releases, with packs, in the database.
 	[Collection("db")]
 	public class ApplicationTests
 	{

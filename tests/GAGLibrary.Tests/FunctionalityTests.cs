@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GALMEZA.GAG.GAGLibrary.Tests
 {
-	// PLAN.md jobs 18 and 19: functionalities, database contexts and the users' functionalities in contexts.
+	// Functionalities, database contexts and the users' functionalities in contexts.
 	[Collection("db")]
 	public class FunctionalityTests
 	{

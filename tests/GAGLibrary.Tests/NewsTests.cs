@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GALMEZA.GAG.GAGLibrary.Tests
 {
-	// PLAN.md job 20: news and news groups, errors and error groups.
+	// News and news groups, errors and error groups.
 	[Collection("db")]
 	public class NewsTests
 	{

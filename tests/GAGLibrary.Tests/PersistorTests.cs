@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GALMEZA.GAG.GAGLibrary.Tests
 {
-	// PLAN.md job 13: GAGPersistor on the PostgreSQL replacement, and the login rules it rests on.
+	// GAGPersistor on the PostgreSQL replacement, and the login rules it rests on.
 	[Collection("db")]
 	public class PersistorTests
 	{

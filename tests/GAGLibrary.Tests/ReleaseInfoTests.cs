@@ -8,7 +8,7 @@ using Xunit;
 
 namespace GALMEZA.GAG.GAGLibrary.Tests
 {
-	// PLAN.md job 17: release information from an .exe (GAGAssemblyExplorer in a second AppDomain), from a
+	// Release information from an .exe (GAGAssemblyExplorer in a second AppDomain), from a
 	// folder or its gag.inf manifest, from a zip; GAGUploader; and GAGRelease.UnZIPSpec they rest on.
 	// The .exe is the GAGLibrary example (examples/GAGLibrary.Example), copied here by the build.
 	public class ReleaseInfoTests : IDisposable

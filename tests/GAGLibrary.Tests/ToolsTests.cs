@@ -8,7 +8,7 @@ using Xunit;
 
 namespace GALMEZA.GAG.GAGLibrary.Tests
 {
-	// PLAN.md job 12: CommandLine, SimpleCrypto, MyAssembly, MyRegistry, VersionExt.
+	// CommandLine, SimpleCrypto, MyAssembly, MyRegistry, VersionExt.
 	public class ToolsTests
 	{
 		[Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GALMEZA.GAG.GAGLibrary.Tests
 {
-	// PLAN.md job 14: users (load by id, by name, current; save; roles), GAGUserList, HarmonyRoles.
+	// Users (load by id, by name, current; save; roles), GAGUserList, HarmonyRoles.
 	[Collection("db")]
 	public class UserTests
 	{
