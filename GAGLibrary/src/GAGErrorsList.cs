@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Linq;
 using Devart.Data.Oracle;
 using GALMEZA.GAG.GAGLibrary.Extensions;
 
